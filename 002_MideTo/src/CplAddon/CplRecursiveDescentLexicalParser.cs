@@ -1,0 +1,50 @@
+using ActiproSoftware.SyntaxEditor.ParserGenerator;
+using ActiproSoftware.SyntaxEditor;
+
+namespace MideTo.CplAddon
+{
+    class CplRecursiveDescentLexicalParser : MergableRecursiveDescentLexicalParser
+    {
+        public CplRecursiveDescentLexicalParser(CplSyntaxLanguage language, MergableLexicalParserManager manager)
+            : base(language, manager)
+        {
+        }
+
+        // Skips whitespace, line ends and comments in the default lexical state
+        // and returns tokens that end another lexical state.
+        protected override IToken GetNextTokenCore()
+        {
+            IToken tokenRetrieved;
+            // Offset just after the last consumed token. The document end token is placed there.
+            int i = TextBufferReader.Offset;
+            while (!IsAtEnd)
+            {
+                tokenRetrieved = (Manager.GetNextToken());
+                // Tokens from other lexical states are dropped unless they end that state.
+                if (tokenRetrieved.LexicalState == Language.DefaultLexicalState)
+                    switch (tokenRetrieved.ID)
+                    {
+                        case CplTokenId.Whitespace:
+                        case CplTokenId.Comment:
+                        case CplTokenId.EndOfLine:
+                        // This is the literal ID that CplLexicalParser.ParseMultiLineComment
+                        // returns, so those comments are skipped as well.
+                        case 7:
+                            break;
+                        default:
+                            return (tokenRetrieved);
+                    }
+                else //End of Current Lexical State
+                    if (tokenRetrieved.HasFlag(LexicalParseFlags.EndOfLexicalState))
+                        return tokenRetrieved;
+
+                i = TextBufferReader.Offset;
+            }
+            // Before any token has been read, the end token takes the default lexical state.
+            if (Token != null)
+                return Language.CreateDocumentEndToken(i, Token.LexicalState);
+            else
+                return Language.CreateDocumentEndToken(i, Language.DefaultLexicalState);
+        }
+    }
+}
