@@ -256,6 +256,7 @@ namespace MideTo
       _fullPatternDateTime = Regex.Replace(_fullPatternDateTime, "(:ss|:s)", "$1.fff");
 
       this.SizeChanged += new EventHandler( LoggerPropertiesGrid_SizeChanged );
+      _grid.Click += new EventHandler( CSActiveXCtrl_Click );
       this.Paint += new PaintEventHandler( LoggerPropertiesGrid_Paint );
     }
 

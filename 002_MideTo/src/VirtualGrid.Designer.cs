@@ -79,6 +79,7 @@ namespace MideTo
             _grid.BorderStyle = BorderStyle.Fixed3D;
 
             this.SizeChanged += new EventHandler(VirtualGrid_SizeChanged);
+            _grid.Click += new EventHandler(CSActiveXCtrl_Click);
 
             _grid.RowHeightsChanging += new GridRowColSizeChangingEventHandler(_grid_RowHeightsChanging);
             _grid.ColWidthsChanging += new GridRowColSizeChangingEventHandler(_grid_ColWidthsChanging);
@@ -276,6 +277,25 @@ namespace MideTo
                     StringCollection c = new StringCollection();
                     c.AddRange(choiseList.Split('\n'));
                     e.Style.ChoiceList = c;
+                    e.Handled = true;
+                }
+            }
+            #endregion
+
+            #region Handle ImageList
+            if (_imageList.ContainsKey(e.ColIndex))
+            {
+                e.Style.ImageList = _imageList[e.ColIndex];
+                e.Handled = true;
+            }
+            else if (this.QueryCellImageList != null)
+            {
+                bool ok;
+                object imageList;
+                QueryCellImageList(out ok, e.RowIndex, e.ColIndex, out imageList);
+                if (ok)
+                {
+                    e.Style.ImageList = imageList as Image[];
                     e.Handled = true;
                 }
             }

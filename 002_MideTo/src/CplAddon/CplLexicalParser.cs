@@ -21,12 +21,12 @@ namespace MideTo.CplAddon
         {
             this.caseSensitive = caseSensitive;
 
-            // Keyword IDs are the SimpleTokenID values 17 through 33. Keys are stored lowercased,
+            // Keyword IDs are the CplTokenId values 17 through 33. Keys are stored lowercased,
             // so when caseSensitive is true only the all-lowercase spelling of a keyword matches.
             for (int i = 17; i < 34; i++)
             {
                 // This will work with simple tokens that are in simple languages
-                keywords.Add(SimpleTokenID.GetTokenKey(i).ToLowerInvariant(), i);
+                keywords.Add(CplTokenId.GetTokenKey(i).ToLowerInvariant(), i);
             }
         }
 

@@ -1,0 +1,190 @@
+// Stand-in for the commercial grid library's ranges, current cell and selections.
+namespace Syncfusion.Windows.Forms.Grid
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// A range of cells, whole rows, whole columns or the whole table.
+    /// </summary>
+    public class GridRangeInfo
+    {
+        enum Kind
+        {
+            Cells,
+            Rows,
+            Cols,
+            Table
+        }
+
+        readonly Kind _kind;
+
+        GridRangeInfo(Kind kind, int top, int left, int bottom, int right)
+        {
+            _kind = kind;
+            Top = Math.Min(top, bottom);
+            Bottom = Math.Max(top, bottom);
+            Left = Math.Min(left, right);
+            Right = Math.Max(left, right);
+        }
+
+        #region Properties
+        public int Top { get; }
+        public int Bottom { get; }
+        internal int Left { get; }
+        internal int Right { get; }
+
+        public bool IsRows
+        {
+            get { return _kind == Kind.Rows; }
+        }
+
+        internal bool IsCells
+        {
+            get { return _kind == Kind.Cells; }
+        }
+
+        internal bool IsTable
+        {
+            get { return _kind == Kind.Table; }
+        }
+        #endregion
+
+        #region Factories
+        public static GridRangeInfo Rows(int top, int bottom)
+        {
+            return new GridRangeInfo(Kind.Rows, top, 0, bottom, int.MaxValue);
+        }
+
+        public static GridRangeInfo Cols(int left, int right)
+        {
+            return new GridRangeInfo(Kind.Cols, 0, left, int.MaxValue, right);
+        }
+
+        /// <summary>
+        /// The cells from (top, left) to (bottom, right).
+        /// </summary>
+        public static GridRangeInfo Auto(int top, int left, int bottom, int right)
+        {
+            return new GridRangeInfo(Kind.Cells, top, left, bottom, right);
+        }
+
+        internal static GridRangeInfo Table()
+        {
+            return new GridRangeInfo(Kind.Table, 1, 1, int.MaxValue, int.MaxValue);
+        }
+        #endregion
+
+        internal bool Contains(int rowIndex, int colIndex)
+        {
+            return rowIndex >= Top && rowIndex <= Bottom && colIndex >= Left && colIndex <= Right;
+        }
+    }
+
+    public class GridRangeInfoList : List<GridRangeInfo>
+    {
+    }
+
+    /// <summary>
+    /// The selected ranges of a grid.
+    /// </summary>
+    public class GridSelections
+    {
+        readonly GridControlBase _grid;
+
+        internal GridSelections(GridControlBase grid)
+        {
+            _grid = grid;
+        }
+
+        public GridRangeInfoList Ranges { get; } = new GridRangeInfoList();
+
+        public void Add(GridRangeInfo range)
+        {
+            Ranges.Add(range);
+            _grid.Invalidate();
+        }
+
+        public void Clear()
+        {
+            Ranges.Clear();
+            _grid.Invalidate();
+        }
+
+        /// <summary>
+        /// The selected row ranges. With cellsAsRows a range of cells counts for its rows, with
+        /// tableAsRows the selected table counts for all rows; column ranges never count.
+        /// </summary>
+        public GridRangeInfoList GetSelectedRows(bool cellsAsRows, bool tableAsRows)
+        {
+            GridRangeInfoList rows = new GridRangeInfoList();
+            foreach (GridRangeInfo range in Ranges)
+            {
+                if (range.IsRows)
+                    rows.Add(range);
+                else if (range.IsCells && cellsAsRows)
+                    rows.Add(GridRangeInfo.Rows(range.Top, range.Bottom));
+                else if (range.IsTable && tableAsRows && _grid.Model.RowCount > 0)
+                    rows.Add(GridRangeInfo.Rows(1, _grid.Model.RowCount));
+            }
+            return rows;
+        }
+
+        internal bool Contains(int rowIndex, int colIndex)
+        {
+            return Ranges.Exists(range => range.Contains(rowIndex, colIndex));
+        }
+    }
+
+    /// <summary>
+    /// The cell that has the focus frame; RowIndex and ColIndex are -1 while there is none.
+    /// </summary>
+    public class GridCurrentCell
+    {
+        readonly GridControlBase _grid;
+
+        internal GridCurrentCell(GridControlBase grid)
+        {
+            _grid = grid;
+            Reset();
+        }
+
+        public int RowIndex { get; private set; }
+        public int ColIndex { get; private set; }
+
+        /// <summary>
+        /// Makes the data cell (rowIndex, colIndex) current; false, and no change, for any other cell.
+        /// </summary>
+        public bool MoveTo(int rowIndex, int colIndex, GridSetCurrentCellOptions options)
+        {
+            GridModel model = _grid.Model;
+            if (rowIndex < 1 || colIndex < 1 || rowIndex > model.RowCount || colIndex > model.ColCount)
+                return false;
+
+            RowIndex = rowIndex;
+            ColIndex = colIndex;
+            if ((options & GridSetCurrentCellOptions.ScrollInView) != 0)
+            {
+                _grid.ScrollInView(true, rowIndex);
+                _grid.ScrollInView(false, colIndex);
+            }
+            if ((options & GridSetCurrentCellOptions.SetFocus) != 0)
+                _grid.Focus();
+            _grid.Invalidate();
+            return true;
+        }
+
+        public bool GetCurrentCell(out int rowIndex, out int colIndex)
+        {
+            rowIndex = RowIndex;
+            colIndex = ColIndex;
+            return RowIndex >= 0;
+        }
+
+        internal void Reset()
+        {
+            RowIndex = -1;
+            ColIndex = -1;
+        }
+    }
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using MideTo;
+using Devart.Data.SQLite;
+using Syncfusion.Windows.Forms.Grid;
+using Xunit;
+
+namespace Tests
+{
+    public class LoggerPropertiesGridTests : IDisposable
+    {
+        /// <summary>
+        /// Rows (lid, rid, GroupName, Level, Text1, isLoggingEnabled, isOnCallServiceEnabled): the
+        /// view shows them as A, B, C, D (lids 2, 1, 5, 4); rid 60000 is left out.
+        /// </summary>
+        const string Rows = "INSERT INTO LoggerProperties (lid, rid, GroupName, Level, Text1, isLoggingEnabled, isOnCallServiceEnabled) VALUES "
+            + "(1, 100, 'B', 1, 'b', 0, 1), (2, 200, 'A', 1, 'a', 0, 1), (3, 60000, 'A0', 1, 'x', 0, 1), (4, 300, 'D', 2, 'd', 0, 1), (5, 400, 'C', 2, 'c', 0, 1);";
+
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "LoggerPropertiesGridTests-" + Guid.NewGuid().ToString("N"));
+
+        public LoggerPropertiesGridTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        /// <summary>
+        /// A database made from the shipped LoggerPropertiesView.sql, holding Rows.
+        /// </summary>
+        string Database()
+        {
+            string file = Path.Combine(_folder, Guid.NewGuid().ToString("N") + ".db");
+            string sql = Path.Combine(Path.GetDirectoryName(typeof(LoggerPropertiesGridTests).Assembly.Location), "LoggerPropertiesView.sql");
+            Execute(file, File.ReadAllText(sql) + Rows);
+            return file;
+        }
+
+        /// <summary>
+        /// Runs sql on the file through the SQLite stand-in (filling a table runs any statement).
+        /// </summary>
+        static void Execute(string file, string sql)
+        {
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + file))
+            {
+                connection.Open();
+                using (SQLiteCommand command = connection.CreateCommand())
+                using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(command))
+                {
+                    command.CommandText = sql;
+                    adapter.Fill(new DataTable());
+                }
+            }
+        }
+
+        static object[] Column(DataTable table, string name)
+        {
+            return table.Rows.Cast<DataRow>().Select(row => row[name]).ToArray();
+        }
+
+        [Fact]
+        public void J8_OpenDatabaseShowsTheViewWithTheHostsHeadersOncePerFile()
+        {
+            string file = Database();
+            using (LoggerPropertiesGrid control = new LoggerPropertiesGrid())
+            {
+                control.Translate += (string text, out string translated) => translated = "T:" + text;
+                Assert.True(control.OpenDatabase(file, "RID,GroupName,Text1,isLoggingEnabled"));
+                GridDataBoundGrid grid = (GridDataBoundGrid)control.Controls[0];
+                GridDataBoundGridModel model = grid.Model;
+                int group = model.NameToColIndex("GroupName");
+
+                Assert.Equal(new[] { "A", "B", "C", "D" }, Enumerable.Range(1, model.RowCount).Select(row => model[row, group].Text));
+                Assert.Equal("T:GroupName", model[0, group].Text);
+                foreach (string name in new[] { "Level", "Text2", "Text3", "Text4", "isOnCallServiceEnabled" })
+                    Assert.True(model.Cols.Hidden[model.NameToColIndex(name)], name);
+                foreach (string name in new[] { "RID", "GroupName", "Text1", "isLoggingEnabled" })
+                    Assert.False(model.Cols.Hidden[model.NameToColIndex(name)], name);
+                // Text1, the stretch column, takes what the other columns leave of the view.
+                Assert.Equal(grid.ClientRectangle.Width, model.ColWidths.GetTotal(0, model.ColCount));
+                Assert.True(model.ColWidths.GetTotal(0, group) > 0);
+
+                Execute(file, "DELETE FROM LoggerProperties");
+                Assert.True(control.OpenDatabase(file, "RID"));
+                Assert.Equal(4, model.RowCount);
+                Assert.True(model.Cols.Hidden[group]);
+
+                string text = Path.Combine(_folder, "text.db");
+                File.WriteAllText(text, new string('x', 2000));
+                Assert.False(control.OpenDatabase(text, "RID"));
+                Assert.False(control.OpenDatabase(Path.Combine(_folder, "missing.db"), "RID"));
+                Assert.Equal(4, model.RowCount);
+            }
+        }
+
+        [Fact]
+        public void J9_AChangedFlagGoesToEverySelectedRowAndToTheHost()
+        {
+            string file = Database();
+            using (LoggerPropertiesGrid control = new LoggerPropertiesGrid())
+            {
+                List<string> events = new List<string>();
+                control.EnableLogging += (rid, state) => events.Add("log " + rid + " " + state);
+                control.EnableOnCallService += (rid, state) => events.Add("call " + rid + " " + state);
+                Assert.True(control.OpenDatabase(file, "RID,GroupName,isLoggingEnabled,isOnCallServiceEnabled"));
+                GridDataBoundGrid grid = (GridDataBoundGrid)control.Controls[0];
+                DataTable table = LoggerPropertiesGrid._table[file];
+                int logging = grid.Model.NameToColIndex("isLoggingEnabled"), call = grid.Model.NameToColIndex("isOnCallServiceEnabled");
+
+                // The user selects rows 2 and 3 (lids 1 and 5) and ticks the flag in row 2.
+                grid.Selections.Add(GridRangeInfo.Rows(2, 3));
+                Assert.True(grid.CurrentCell.MoveTo(2, logging, GridSetCurrentCellOptions.None));
+                grid.Model[2, logging].Text = "True";
+                Assert.Equal(new[] { "log 1 True", "log 5 True" }, events);
+                Assert.Equal(new object[] { false, true, true, false }, Column(table, "isLoggingEnabled"));
+                Assert.Equal("True", grid.Model[3, logging].Text);
+
+                events.Clear();
+                Assert.True(grid.CurrentCell.MoveTo(3, call, GridSetCurrentCellOptions.None));
+                grid.Model[3, call].Text = "False";
+                Assert.Equal(new[] { "call 1 False", "call 5 False" }, events);
+                Assert.Equal(new object[] { true, false, false, true }, Column(table, "isOnCallServiceEnabled"));
+                Assert.DoesNotContain(table.Rows.Cast<DataRow>(), row => row.HasVersion(DataRowVersion.Proposed));
+            }
+        }
+    }
+}
