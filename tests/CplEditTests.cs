@@ -106,7 +106,7 @@ namespace Tests
                     Dictionary<string, string> colours = Regex.Matches(html, "<span style=\"color:#(\\w{6})\">([^<]*)</span>").Cast<Match>()
                         .ToDictionary(m => m.Groups[2].Value.Trim(), m => m.Groups[1].Value);
                     string keyword = colours["if"], system = colours["Beep"], comment = colours["// a &amp; b"];
-                    Assert.Equal(3, new[] { keyword, system, comment, "000000" }.Distinct().Count() - 1);
+                    Assert.Equal(4, new[] { keyword, system, comment, "000000" }.Distinct().Count());
                     Assert.Contains("a &lt; b", html);
                     Assert.Equal("", edit.GetFuncAsHtml("unknown"));
                 }

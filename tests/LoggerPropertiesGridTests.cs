@@ -86,16 +86,20 @@ namespace Tests
                 Assert.Equal(grid.ClientRectangle.Width, model.ColWidths.GetTotal(0, model.ColCount));
                 Assert.True(model.ColWidths.GetTotal(0, group) > 0);
 
+                // The cache goes by the file name: the same name shows the old rows, another name for
+                // the same file reads it again.
                 Execute(file, "DELETE FROM LoggerProperties");
                 Assert.True(control.OpenDatabase(file, "RID"));
                 Assert.Equal(4, model.RowCount);
                 Assert.True(model.Cols.Hidden[group]);
+                Assert.True(control.OpenDatabase(Path.Combine(_folder, ".", Path.GetFileName(file)), "RID"));
+                Assert.Equal(0, model.RowCount);
 
                 string text = Path.Combine(_folder, "text.db");
                 File.WriteAllText(text, new string('x', 2000));
                 Assert.False(control.OpenDatabase(text, "RID"));
                 Assert.False(control.OpenDatabase(Path.Combine(_folder, "missing.db"), "RID"));
-                Assert.Equal(4, model.RowCount);
+                Assert.Equal(0, model.RowCount);
             }
         }
 

@@ -151,7 +151,7 @@ namespace MideTo
         [ComVisible(false)]
         public delegate void DocumentModifiedEventHandler();
         /// <summary>
-        /// Raised on each change of a function's text.
+        /// Raised on each change of a document's text.
         /// </summary>
         public event DocumentModifiedEventHandler DocumentModified;
         private void Document_TextChanged(object sender, EventArgs e)
@@ -272,12 +272,17 @@ namespace MideTo
         }
 
         /// <summary>
-        /// Gets or sets whether the shown document was edited.
+        /// Gets whether the shown document or a function was edited; setting it sets every document's flag.
         /// </summary>
         public bool Modified
         {
-            get { return _editor.Document.Modified; }
-            set { _editor.Document.Modified = value; }
+            get { return _editor.Document.Modified || _functions.Values.Any(function => function.Document.Modified); }
+            set
+            {
+                _editor.Document.Modified = value;
+                foreach (Function function in _functions.Values)
+                    function.Document.Modified = value;
+            }
         }
 
         /// <summary>

@@ -90,6 +90,7 @@ namespace ActiproSoftware.SyntaxEditor
         public event EventHandler MouseHoverOffsetChanged;
         #endregion
 
+        #region Control
         /// <summary>
         /// Draws the document again, with the tokens its language gives now.
         /// </summary>
@@ -126,6 +127,7 @@ namespace ActiproSoftware.SyntaxEditor
         protected override void OnLostFocus(EventArgs e)
         {
         }
+        #endregion
 
         #region Document and box
         /// <summary>

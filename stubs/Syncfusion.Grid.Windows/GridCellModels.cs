@@ -13,14 +13,7 @@ namespace Syncfusion.Windows.Forms.Grid
     {
         readonly Dictionary<string, GridCellModelBase> _models = new Dictionary<string, GridCellModelBase>();
 
-        internal GridCellModelCollection()
-        {
-        }
-
-        public void Add(string name, GridCellModelBase model)
-        {
-            _models[name] = model;
-        }
+        public void Add(string name, GridCellModelBase model) => _models[name] = model;
 
         internal bool TryGet(string name, out GridCellModelBase model)
         {
@@ -30,20 +23,15 @@ namespace Syncfusion.Windows.Forms.Grid
     }
 
     /// <summary>
-    /// A cell type; it makes the renderer that draws its cells.
+    /// A cell type, which makes the renderer of its cells. The plain cell models keep (and serialize)
+    /// no state.
     /// </summary>
     public abstract class GridCellModelBase
     {
-        /// <summary>
-        /// The plain cell models keep no state of the grid model.
-        /// </summary>
         protected GridCellModelBase(GridModel grid)
         {
         }
 
-        /// <summary>
-        /// The plain cell models serialize no state, so nothing is read back.
-        /// </summary>
         protected GridCellModelBase(SerializationInfo info, StreamingContext context)
         {
         }
@@ -56,9 +44,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public abstract GridCellRendererBase CreateRenderer(GridControlBase control);
     }
 
-    /// <summary>
-    /// A cell that shows its value and is not edited.
-    /// </summary>
     public class GridStaticCellModel : GridCellModelBase
     {
         public GridStaticCellModel(GridModel grid)
@@ -71,15 +56,9 @@ namespace Syncfusion.Windows.Forms.Grid
         {
         }
 
-        public override GridCellRendererBase CreateRenderer(GridControlBase control)
-        {
-            return new GridStaticCellRenderer(control, this);
-        }
+        public override GridCellRendererBase CreateRenderer(GridControlBase control) => new GridStaticCellRenderer(control, this);
     }
 
-    /// <summary>
-    /// Draws the content of cells; the grid has already filled the background.
-    /// </summary>
     public abstract class GridCellRendererBase
     {
         protected GridCellRendererBase(GridControlBase grid, GridCellModelBase cellModel)
@@ -89,32 +68,26 @@ namespace Syncfusion.Windows.Forms.Grid
 
         public GridControlBase Grid { get; }
 
-        internal void Draw(Graphics g, Rectangle clientRectangle, int rowIndex, int colIndex, GridStyleInfo style)
-        {
-            OnDraw(g, clientRectangle, rowIndex, colIndex, style);
-        }
+        internal void Draw(Graphics g, Rectangle clientRectangle, int rowIndex, int colIndex, GridStyleInfo style) => OnDraw(g, clientRectangle, rowIndex, colIndex, style);
 
         /// <summary>
-        /// Draws the image ImageList[ImageIndex] at the left, then the cell's text with its colour,
-        /// font and alignments.
+        /// Draws ImageList[ImageIndex] at the left, then the text with the cell's colour, font and alignments.
         /// </summary>
         protected virtual void OnDraw(Graphics g, Rectangle clientRectangle, int rowIndex, int colIndex, GridStyleInfo style)
         {
-            Rectangle textBounds = clientRectangle;
-            if (style.ImageList != null && style.ImageIndex >= 0 && style.ImageIndex < style.ImageList.Length && style.ImageList[style.ImageIndex] != null)
+            Rectangle bounds = clientRectangle;
+            Image image = style.ImageList != null && style.ImageIndex >= 0 && style.ImageIndex < style.ImageList.Length ? style.ImageList[style.ImageIndex] : null;
+            if (image != null)
             {
-                Image image = style.ImageList[style.ImageIndex];
-                g.DrawImage(image, textBounds.Left + 1, textBounds.Top + (textBounds.Height - image.Height) / 2, image.Width, image.Height);
-                textBounds.X += image.Width + 2;
-                textBounds.Width -= image.Width + 2;
+                g.DrawImage(image, bounds.Left + 1, bounds.Top + (bounds.Height - image.Height) / 2, image.Width, image.Height);
+                bounds.X += image.Width + 2;
+                bounds.Width -= image.Width + 2;
             }
 
             TextFormatFlags flags = TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix | TextFormatFlags.EndEllipsis
-                | (style.HorizontalAlignment == GridHorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter
-                    : style.HorizontalAlignment == GridHorizontalAlignment.Right ? TextFormatFlags.Right : TextFormatFlags.Left)
-                | (style.VerticalAlignment == GridVerticalAlignment.Middle ? TextFormatFlags.VerticalCenter
-                    : style.VerticalAlignment == GridVerticalAlignment.Bottom ? TextFormatFlags.Bottom : TextFormatFlags.Top);
-            TextRenderer.DrawText(g, Grid.Model.GetFormattedText(style), Grid.CellFont(rowIndex, style), textBounds,
+                | new[] { TextFormatFlags.Left, TextFormatFlags.HorizontalCenter, TextFormatFlags.Right }[(int)style.HorizontalAlignment]
+                | new[] { TextFormatFlags.Top, TextFormatFlags.VerticalCenter, TextFormatFlags.Bottom }[(int)style.VerticalAlignment];
+            TextRenderer.DrawText(g, Grid.Model.GetFormattedText(style), Grid.CellFont(rowIndex, style), bounds,
                 style.TextColor.IsEmpty ? Grid.ForeColor : style.TextColor, flags);
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the commercial grid library's data-bound grid: GridDataBoundGrid, its model bound to a DataTable, and the binder.
+// Stand-in for the commercial grid library's data-bound grid: GridDataBoundGrid, its model over a DataTable, and the binder.
 namespace Syncfusion.Windows.Forms.Grid
 {
     using System;
@@ -6,21 +6,13 @@ namespace Syncfusion.Windows.Forms.Grid
     using System.Data;
     using System.Globalization;
 
-    /// <summary>
-    /// Commits the edits written through Model[row, col] to the bound table.
-    /// </summary>
     public class GridModelDataBinder
     {
         internal readonly List<DataRow> _editing = new List<DataRow>();
 
-        internal GridModelDataBinder()
-        {
-        }
-
         public void EndEdit()
         {
-            foreach (DataRow row in _editing)
-                row.EndEdit();
+            _editing.ForEach(row => row.EndEdit());
             _editing.Clear();
         }
     }
@@ -30,26 +22,12 @@ namespace Syncfusion.Windows.Forms.Grid
     /// </summary>
     public class GridDataBoundGridModel : GridModel
     {
-        internal GridDataBoundGridModel()
-        {
-        }
-
         public event GridCellsChangedEventHandler CellsChanged;
 
-        #region Properties
         internal DataTable Table { get; private set; }
-
         internal GridModelDataBinder Binder { get; } = new GridModelDataBinder();
-
-        public override int RowCount
-        {
-            get { return Table == null ? 0 : Table.Rows.Count; }
-        }
-
-        public override int ColCount
-        {
-            get { return Table == null ? 0 : Table.Columns.Count; }
-        }
+        public override int RowCount => Table == null ? 0 : Table.Rows.Count;
+        public override int ColCount => Table == null ? 0 : Table.Columns.Count;
 
         /// <summary>
         /// The style of a cell; setting its Text writes the cell (an edit until Binder.EndEdit) and
@@ -65,22 +43,14 @@ namespace Syncfusion.Windows.Forms.Grid
                 return style;
             }
         }
-        #endregion
 
-        #region Methods
-        /// <summary>
-        /// The grid column of a table column, -1 when the table has none of that name.
-        /// </summary>
-        public int NameToColIndex(string name)
-        {
-            return Table != null && Table.Columns.Contains(name) ? Table.Columns.IndexOf(name) + 1 : -1;
-        }
+        public int NameToColIndex(string name) => Table != null && Table.Columns.Contains(name) ? Table.Columns.IndexOf(name) + 1 : -1;
 
         internal void Bind(DataTable table)
         {
             Table = table;
-            Rows.Hidden.Clear();
-            Cols.Hidden.Clear();
+            Rows.Hidden._hidden.Clear();
+            Cols.Hidden._hidden.Clear();
             RowHeights._sizes.Clear();
             ColWidths._sizes.Clear();
             Binder._editing.Clear();
@@ -108,12 +78,8 @@ namespace Syncfusion.Windows.Forms.Grid
             CellsChanged?.Invoke(this, new GridCellsChangedEventArgs());
             Refresh();
         }
-        #endregion
     }
 
-    /// <summary>
-    /// A grid that shows a DataTable (DataSource).
-    /// </summary>
     public class GridDataBoundGrid : GridControlBase
     {
         public GridDataBoundGrid()
@@ -121,14 +87,11 @@ namespace Syncfusion.Windows.Forms.Grid
         {
         }
 
-        #region Properties
-        public new GridDataBoundGridModel Model
-        {
-            get { return (GridDataBoundGridModel)base.Model; }
-        }
+        public new GridDataBoundGridModel Model => (GridDataBoundGridModel)base.Model;
+        public GridModelDataBinder Binder => Model.Binder;
 
         /// <summary>
-        /// The bound DataTable; setting it clears the current cell, the selection and the layout.
+        /// Setting it clears the current cell, the selection, the sizes and the hidden columns.
         /// </summary>
         public object DataSource
         {
@@ -141,17 +104,11 @@ namespace Syncfusion.Windows.Forms.Grid
             }
         }
 
-        public GridModelDataBinder Binder
-        {
-            get { return Model.Binder; }
-        }
-
         public bool OptimizeInsertRemoveCells { get; set; }
         public bool UseListChangedEvent { get; set; }
         public bool AllowResizeToFit { get; set; }
         public bool EnableAddNew { get; set; }
         public bool EnableRemove { get; set; }
         public GridSortBehavior SortBehavior { get; set; }
-        #endregion
     }
 }

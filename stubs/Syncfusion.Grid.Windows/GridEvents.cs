@@ -5,9 +5,6 @@ namespace Syncfusion.Windows.Forms.Grid
     using System.ComponentModel;
 
     #region Enumerations
-    /// <summary>
-    /// How the user may resize rows or columns (kept; the plain grid has no resize UI).
-    /// </summary>
     [Flags]
     public enum GridResizeCellsBehavior
     {
@@ -30,9 +27,6 @@ namespace Syncfusion.Windows.Forms.Grid
         None = 0, ScrollInView = 1, SetFocus = 2
     }
 
-    /// <summary>
-    /// IncludeHeaders also measures the header row (column).
-    /// </summary>
     [Flags]
     public enum GridResizeToFitOptions
     {
@@ -49,9 +43,6 @@ namespace Syncfusion.Windows.Forms.Grid
         Top, Middle, Bottom
     }
 
-    /// <summary>
-    /// None draws a cell's image at its own size.
-    /// </summary>
     public enum GridImageSizeMode
     {
         None
@@ -79,9 +70,6 @@ namespace Syncfusion.Windows.Forms.Grid
     #endregion
 
     #region Event arguments and handlers
-    /// <summary>
-    /// Raised to fill the style of one cell.
-    /// </summary>
     public class GridQueryCellInfoEventArgs : EventArgs
     {
 
@@ -91,9 +79,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public bool Handled { get; set; }
     }
 
-    /// <summary>
-    /// Raised for the row (column) count; a Handled answer replaces the stored count.
-    /// </summary>
     public class GridRowColCountEventArgs : EventArgs
     {
 
@@ -134,9 +119,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public bool[] Values { get; internal set; }
     }
 
-    /// <summary>
-    /// Raised for the text of a cell's Value; a Handled answer replaces the text.
-    /// </summary>
     public class GridCellTextEventArgs : EventArgs
     {
 
@@ -146,9 +128,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public bool Handled { get; set; }
     }
 
-    /// <summary>
-    /// Raised after a bound cell was written.
-    /// </summary>
     public class GridCellsChangedEventArgs : EventArgs
     {
     }

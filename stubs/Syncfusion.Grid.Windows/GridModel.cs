@@ -40,9 +40,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public GridRowColHiddenFlags Hidden { get; } = new GridRowColHiddenFlags();
         internal int FrozenCount { get; private set; }
 
-        /// <summary>
-        /// Freezes the rows (columns) up to toIndex; an empty range unfreezes.
-        /// </summary>
         public void FreezeRange(int fromIndex, int toIndex)
         {
             FrozenCount = toIndex >= fromIndex ? Math.Max(0, toIndex) : 0;
@@ -85,9 +82,6 @@ namespace Syncfusion.Windows.Forms.Grid
 
         GridRowColHiddenFlags Hidden => (_rows ? _model.Rows : _model.Cols).Hidden;
 
-        /// <summary>
-        /// The summed size of rows (columns) fromIndex to toIndex, hidden ones counting 0.
-        /// </summary>
         public int GetTotal(int fromIndex, int toIndex)
         {
             int total = 0;
@@ -157,9 +151,6 @@ namespace Syncfusion.Windows.Forms.Grid
         #endregion
 
         #region Properties
-        /// <summary>
-        /// The control that shows this model.
-        /// </summary>
         public GridControlBase ActiveGridView { get; internal set; }
 
         public GridModelRowColSizes RowHeights { get; }
@@ -167,9 +158,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public GridModelRowColOperations Rows { get; }
         public GridModelRowColOperations Cols { get; }
 
-        /// <summary>
-        /// A Handled QueryRowCount answer, else the stored count.
-        /// </summary>
         public virtual int RowCount
         {
             get { return QueryCount(QueryRowCount, _rowCount); }
@@ -207,18 +195,12 @@ namespace Syncfusion.Windows.Forms.Grid
             return true;
         }
 
-        /// <summary>
-        /// Updates the view's scroll bars and repaints it.
-        /// </summary>
         public void Refresh()
         {
             ActiveGridView?.UpdateScrollBars();
             ActiveGridView?.Invalidate();
         }
 
-        /// <summary>
-        /// Puts the model's own value of a cell into a reset style (none here).
-        /// </summary>
         internal virtual void FillCell(GridStyleInfo style)
         {
         }
@@ -228,9 +210,6 @@ namespace Syncfusion.Windows.Forms.Grid
         /// </summary>
         internal string GetCellText(GridStyleInfo style) => RaiseText(QueryCellText, style, Convert.ToString(style.CellValue));
 
-        /// <summary>
-        /// The text the grid shows, as QueryCellFormattedText may give it.
-        /// </summary>
         internal string GetFormattedText(GridStyleInfo style) => RaiseText(QueryCellFormattedText, style, style.Text);
 
         string RaiseText(GridCellTextEventHandler handler, GridStyleInfo style, string text)

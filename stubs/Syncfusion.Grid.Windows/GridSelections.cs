@@ -11,10 +11,7 @@ namespace Syncfusion.Windows.Forms.Grid
     {
         enum Kind
         {
-            Cells,
-            Rows,
-            Cols,
-            Table
+            Cells, Rows, Cols, Table
         }
 
         readonly Kind _kind;
@@ -28,66 +25,29 @@ namespace Syncfusion.Windows.Forms.Grid
             Right = Math.Max(left, right);
         }
 
-        #region Properties
         public int Top { get; }
         public int Bottom { get; }
         internal int Left { get; }
         internal int Right { get; }
+        public bool IsRows => _kind == Kind.Rows;
+        internal bool IsCells => _kind == Kind.Cells;
+        internal bool IsTable => _kind == Kind.Table;
 
-        public bool IsRows
-        {
-            get { return _kind == Kind.Rows; }
-        }
+        public static GridRangeInfo Rows(int top, int bottom) => new GridRangeInfo(Kind.Rows, top, 0, bottom, int.MaxValue);
 
-        internal bool IsCells
-        {
-            get { return _kind == Kind.Cells; }
-        }
+        public static GridRangeInfo Cols(int left, int right) => new GridRangeInfo(Kind.Cols, 0, left, int.MaxValue, right);
 
-        internal bool IsTable
-        {
-            get { return _kind == Kind.Table; }
-        }
-        #endregion
+        public static GridRangeInfo Auto(int top, int left, int bottom, int right) => new GridRangeInfo(Kind.Cells, top, left, bottom, right);
 
-        #region Factories
-        public static GridRangeInfo Rows(int top, int bottom)
-        {
-            return new GridRangeInfo(Kind.Rows, top, 0, bottom, int.MaxValue);
-        }
+        internal static GridRangeInfo Table() => new GridRangeInfo(Kind.Table, 1, 1, int.MaxValue, int.MaxValue);
 
-        public static GridRangeInfo Cols(int left, int right)
-        {
-            return new GridRangeInfo(Kind.Cols, 0, left, int.MaxValue, right);
-        }
-
-        /// <summary>
-        /// The cells from (top, left) to (bottom, right).
-        /// </summary>
-        public static GridRangeInfo Auto(int top, int left, int bottom, int right)
-        {
-            return new GridRangeInfo(Kind.Cells, top, left, bottom, right);
-        }
-
-        internal static GridRangeInfo Table()
-        {
-            return new GridRangeInfo(Kind.Table, 1, 1, int.MaxValue, int.MaxValue);
-        }
-        #endregion
-
-        internal bool Contains(int rowIndex, int colIndex)
-        {
-            return rowIndex >= Top && rowIndex <= Bottom && colIndex >= Left && colIndex <= Right;
-        }
+        internal bool Contains(int rowIndex, int colIndex) => rowIndex >= Top && rowIndex <= Bottom && colIndex >= Left && colIndex <= Right;
     }
 
     public class GridRangeInfoList : List<GridRangeInfo>
     {
     }
 
-    /// <summary>
-    /// The selected ranges of a grid.
-    /// </summary>
     public class GridSelections
     {
         readonly GridControlBase _grid;
@@ -112,17 +72,15 @@ namespace Syncfusion.Windows.Forms.Grid
         }
 
         /// <summary>
-        /// The selected row ranges. With cellsAsRows a range of cells counts for its rows, with
-        /// tableAsRows the selected table counts for all rows; column ranges never count.
+        /// The selected row ranges; with cellsAsRows a range of cells counts for its rows, with
+        /// tableAsRows the selected table for all rows. Column ranges never count.
         /// </summary>
         public GridRangeInfoList GetSelectedRows(bool cellsAsRows, bool tableAsRows)
         {
             GridRangeInfoList rows = new GridRangeInfoList();
             foreach (GridRangeInfo range in Ranges)
             {
-                if (range.IsRows)
-                    rows.Add(range);
-                else if (range.IsCells && cellsAsRows)
+                if (range.IsRows || (range.IsCells && cellsAsRows))
                     rows.Add(GridRangeInfo.Rows(range.Top, range.Bottom));
                 else if (range.IsTable && tableAsRows && _grid.Model.RowCount > 0)
                     rows.Add(GridRangeInfo.Rows(1, _grid.Model.RowCount));
@@ -130,14 +88,11 @@ namespace Syncfusion.Windows.Forms.Grid
             return rows;
         }
 
-        internal bool Contains(int rowIndex, int colIndex)
-        {
-            return Ranges.Exists(range => range.Contains(rowIndex, colIndex));
-        }
+        internal bool Contains(int rowIndex, int colIndex) => Ranges.Exists(range => range.Contains(rowIndex, colIndex));
     }
 
     /// <summary>
-    /// The cell that has the focus frame; RowIndex and ColIndex are -1 while there is none.
+    /// The cell with the focus frame; RowIndex and ColIndex are -1 while there is none.
     /// </summary>
     public class GridCurrentCell
     {
@@ -152,13 +107,9 @@ namespace Syncfusion.Windows.Forms.Grid
         public int RowIndex { get; private set; }
         public int ColIndex { get; private set; }
 
-        /// <summary>
-        /// Makes the data cell (rowIndex, colIndex) current; false, and no change, for any other cell.
-        /// </summary>
         public bool MoveTo(int rowIndex, int colIndex, GridSetCurrentCellOptions options)
         {
-            GridModel model = _grid.Model;
-            if (rowIndex < 1 || colIndex < 1 || rowIndex > model.RowCount || colIndex > model.ColCount)
+            if (rowIndex < 1 || colIndex < 1 || rowIndex > _grid.Model.RowCount || colIndex > _grid.Model.ColCount)
                 return false;
 
             RowIndex = rowIndex;
@@ -183,8 +134,7 @@ namespace Syncfusion.Windows.Forms.Grid
 
         internal void Reset()
         {
-            RowIndex = -1;
-            ColIndex = -1;
+            RowIndex = ColIndex = -1;
         }
     }
 }

@@ -6,9 +6,6 @@ namespace Syncfusion.Windows.Forms.Grid
     using System.Collections.Specialized;
     using System.Drawing;
 
-    /// <summary>
-    /// The row and column of the cell a style was filled for.
-    /// </summary>
     public class GridCellIdentity
     {
         public int RowIndex { get; internal set; }
@@ -16,23 +13,17 @@ namespace Syncfusion.Windows.Forms.Grid
     }
 
     /// <summary>
-    /// Everything the grid knows about one cell. GetCellInfo resets it and fills it anew.
+    /// Everything the grid knows about one cell; GetCellInfo resets it and fills it anew.
     /// </summary>
     public class GridStyleInfo
     {
-        #region Fields
         /// <summary>
-        /// The model that filled the style; it gives Text through QueryCellText.
+        /// The model that filled the style (its QueryCellText gives Text), and for the styles of
+        /// Model[row, col] the writer of the cell's text.
         /// </summary>
         internal GridModel _model;
-
-        /// <summary>
-        /// Set for the styles of Model[row, col]: setting Text writes the cell.
-        /// </summary>
         internal Action<string> _write;
-
         string _text;
-        #endregion
 
         public GridStyleInfo()
         {
@@ -53,14 +44,11 @@ namespace Syncfusion.Windows.Forms.Grid
         public Image[] ImageList { get; set; }
         public GridImageSizeMode ImageSizeMode { get; set; }
 
-        /// <summary>
-        /// The cell's font; null takes the base style's font, else the grid's.
-        /// </summary>
         public GridFontInfo Font { get; set; }
 
         /// <summary>
-        /// The text set here, else the text of CellValue (which the model's QueryCellText may replace).
-        /// For a style of Model[row, col], setting it writes the cell.
+        /// The text set here, else the text of CellValue. For a style of Model[row, col], setting it
+        /// writes the cell.
         /// </summary>
         public string Text
         {
@@ -85,8 +73,7 @@ namespace Syncfusion.Windows.Forms.Grid
             CellType = null;
             CellValue = null;
             ChoiceList = null;
-            TextColor = Color.Empty;
-            BackColor = Color.Empty;
+            TextColor = BackColor = Color.Empty;
             HorizontalAlignment = GridHorizontalAlignment.Left;
             VerticalAlignment = GridVerticalAlignment.Top;
             ReadOnly = false;
@@ -97,9 +84,6 @@ namespace Syncfusion.Windows.Forms.Grid
         }
     }
 
-    /// <summary>
-    /// A font of a style: family, size and style, with Bold to change.
-    /// </summary>
     public class GridFontInfo
     {
         readonly string _family;
@@ -124,26 +108,16 @@ namespace Syncfusion.Windows.Forms.Grid
             }
         }
 
-        internal Font GetFont()
-        {
-            return _font ?? (_font = new Font(_family, _size, _style, GraphicsUnit.Point));
-        }
+        internal Font GetFont() => _font ?? (_font = new Font(_family, _size, _style, GraphicsUnit.Point));
     }
 
-    /// <summary>
-    /// A named style whose StyleInfo the cells start from.
-    /// </summary>
     public class GridBaseStyle
     {
-        internal GridBaseStyle()
-        {
-        }
-
         public GridStyleInfo StyleInfo { get; } = new GridStyleInfo();
     }
 
     /// <summary>
-    /// The base styles by name: "Standard" for data cells, "Column Header" for the header row.
+    /// The base styles the cells start from: "Standard" for data cells, "Column Header" for the header row.
     /// </summary>
     public class GridBaseStylesMap
     {
@@ -153,19 +127,8 @@ namespace Syncfusion.Windows.Forms.Grid
             { "Column Header", new GridBaseStyle() }
         };
 
-        public GridBaseStyle this[string name]
-        {
-            get { return _styles[name]; }
-        }
-
-        public GridBaseStyle Standard
-        {
-            get { return _styles["Standard"]; }
-        }
-
-        public GridBaseStyle ColumnHeader
-        {
-            get { return _styles["Column Header"]; }
-        }
+        public GridBaseStyle this[string name] => _styles[name];
+        public GridBaseStyle Standard => _styles["Standard"];
+        public GridBaseStyle ColumnHeader => _styles["Column Header"];
     }
 }

@@ -10,12 +10,6 @@ namespace Syncfusion.Windows.Forms
     /// </summary>
     public class ScrollTipFeedbackEventArgs : EventArgs
     {
-        internal ScrollTipFeedbackEventArgs(string text, Size size)
-        {
-            Text = text;
-            Size = size;
-        }
-
         public string Text { get; set; }
         public Size Size { get; set; }
     }
@@ -31,9 +25,6 @@ namespace Syncfusion.Windows.Forms
             _owner = owner;
         }
 
-        /// <summary>
-        /// The size of a tip showing text in the owner's font, with a small margin.
-        /// </summary>
         public Size GetPreferredSize(string text)
         {
             Size size = TextRenderer.MeasureText(text ?? string.Empty, _owner.Font);
