@@ -119,7 +119,7 @@ namespace MideTo
             IdentifierUnderMouseChanging?.Invoke(identifier);
             if (_currentLineFunction == null)
                 return;
-            bool isVariable = false;
+            bool isVariable = _globalVars.Contains(identifier);
             IsVarName?.Invoke(identifier, ref isVariable);
             if (!isVariable)
                 return;
