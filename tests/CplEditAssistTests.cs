@@ -164,6 +164,8 @@ namespace Tests
                 finally
                 {
                     Directory.Delete(folder, true);
+                    edit.ClearSystemFunc();
+                    edit.ClearSystemFuncGroup();
                 }
             }
         }

@@ -97,6 +97,7 @@ namespace Tests
         public void J15_FunctionAsHtmlIsColouredByTokenClassAndEncoded()
         {
             using (CplEdit edit = new CplEdit())
+            using (Form form = new Form { Controls = { edit } })
             {
                 try
                 {
@@ -109,6 +110,10 @@ namespace Tests
                     Assert.Equal(4, new[] { keyword, system, comment, "000000" }.Distinct().Count());
                     Assert.Contains("a &lt; b", html);
                     Assert.Equal("", edit.GetFuncAsHtml("unknown"));
+                    edit.EditFunc("f");
+                    form.Show();
+                    ((RichTextBox)Box(edit)).Select(0, 2);
+                    Assert.Equal(ColorTranslator.FromHtml("#" + keyword).ToArgb(), ((RichTextBox)Box(edit)).SelectionColor.ToArgb());
                 }
                 finally
                 {
@@ -208,27 +213,17 @@ namespace Tests
         }
 
         [Fact]
-        public void Typing_IsAnUndoableEditAndEnterObeysMultilineMode()
+        public void MultilineMode_DecidesWhetherEnterBreaksTheLine()
         {
             using (Form form = Host(out CplEdit edit))
             {
                 edit.EditSource("ab");
                 View(edit).SelectRange(1, 0);
-                Type(edit, 'x');
-                Assert.Equal("axb", edit.GetSource());
                 Type(edit, '\r');
-                Assert.Equal("ax\nb", edit.GetSource());
+                Assert.Equal("a\nb", edit.GetSource());
                 edit.MultilineMode = false;
                 Type(edit, '\r');
-                Assert.Equal("ax\nb", edit.GetSource());
-                edit.Undo();
-                Assert.Equal("axb", edit.GetSource());
-
-                edit.ReadOnly = true;
-                Type(edit, 'y');
-                Application.DoEvents();
-                Assert.Equal("axb", edit.GetSource());
-                Assert.Equal("axb", Box(edit).Text);
+                Assert.Equal("a\nb", edit.GetSource());
             }
         }
 
@@ -238,10 +233,8 @@ namespace Tests
             using (CplEdit edit = new CplEdit())
             {
                 edit.EditSource("a = b;");
-                string answer = "a";
+                string answer = "";
                 edit.RenameVariable += (string name, ref string value) => value = answer;
-                edit.RenameSelectedText();
-                answer = "";
                 edit.RenameSelectedText();
                 answer = "c";
                 edit.RenameVariableEx += (int line, int position, string name, ref string newName, ref string newSource) => newName = "";

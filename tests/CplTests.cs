@@ -69,7 +69,7 @@ namespace Tests
         public void J13_ParsesIfElseWithSwitchIntoCollapsibleNodes()
         {
             string source = "if (a == 1)\n{\n    switch (b)\n    {\n        case 1: x = 2; break;\n"
-                + "        case 2: Beep(1, 2);\n        default: return;\n    }\n}\nelse\n{\n    y += 3;\n}";
+                + "        case 2: Beep(1, 2);\n        default: return;\n    }\n}\nelse if (b) x = -1 + 2 * 0x3;\nelse\n{\n    y += 3;\n}";
             CompilationUnit unit = (CompilationUnit)Parse(source).SemanticParseData;
             IfStatement ifStatement = Assert.IsType<IfStatement>(Assert.Single(unit.Statements));
             Assert.Equal(source, TextOf(source, ifStatement));
@@ -84,18 +84,28 @@ namespace Tests
             Assert.IsType<DefaultStatement>(labels[2]);
             Assert.IsType<EmptyStatement>(labels[0].Statements.Last());
             Assert.IsType<FunctionAccessExpression>(labels[1].Statements.Last());
-            Assert.IsType<ReturnStatement>(labels[2].Statements.Last());
-            ElseStatement elseStatement = Assert.IsType<ElseStatement>(Assert.Single(ifStatement.ElseStatements));
-            Assert.Equal("else\n{\n    y += 3;\n}", TextOf(source, elseStatement));
-            AssignmentStatement assignment = Assert.IsType<AssignmentStatement>(Assert.Single(elseStatement.Statements));
+            Assert.IsType<ReturnStatement>(Assert.Single(labels[2].Statements));
+            ElseStatement[] elses = ifStatement.ElseStatements.Cast<ElseStatement>().ToArray();
+            Assert.Equal(new[] { "else if (b) x = -1 + 2 * 0x3;", "else\n{\n    y += 3;\n}" }, elses.Select(e => TextOf(source, e)));
+            Assert.IsType<SimpleName>(elses[0].Expression);
+            Assert.Null(elses[1].Expression);
+            BinaryExpression sum = Assert.IsType<BinaryExpression>(Assert.IsType<AssignmentStatement>(Assert.Single(elses[0].Statements)).Expression);
+            Assert.Equal(OperatorType.Addition, sum.OperatorType);
+            Assert.IsType<NegativeExpression>(sum.LeftExpression);
+            Assert.Equal(OperatorType.Multiplication, Assert.IsType<BinaryExpression>(sum.RightExpression).OperatorType);
+            AssignmentStatement assignment = Assert.IsType<AssignmentStatement>(Assert.Single(elses[1].Statements));
             Assert.Equal(OperatorType.Addition, assignment.OperatorType);
-            Assert.All(new IAstNode[] { ifStatement, switchStatement, labels[0], labels[1], labels[2], elseStatement },
+            Assert.All(new IAstNode[] { ifStatement, switchStatement, labels[0], labels[1], labels[2], elses[0], elses[1] },
                 node => Assert.True(((ICollapsibleNode)node).IsCollapsible));
 
             source = "x = ;\ny = 2;\nif (a) { z = (1; w = 1; }";
             unit = (CompilationUnit)Parse(source).SemanticParseData;
             Assert.Equal(new[] { "y = 2;", "if (a) { z = (1; w = 1; }" }, unit.Statements.Select(s => TextOf(source, s)));
-            Assert.Equal("w = 1;", TextOf(source, Assert.Single(((IfStatement)unit.Statements[1]).Statements)));
+            Assert.Equal("w = 1;", TextOf(source, Assert.Single(((IfStatement)unit.Statements.ElementAt(1)).Statements)));
+
+            source = "a = 99999999999; b = 0x80000000; c = 0b1" + new string('0', 31) + "; d = 0x7FFFFFFF;";
+            unit = (CompilationUnit)Parse(source).SemanticParseData;
+            Assert.Equal("d = 0x7FFFFFFF;", TextOf(source, Assert.Single(unit.Statements)));
         }
 
         [Fact]

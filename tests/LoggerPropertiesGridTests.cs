@@ -4,7 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using MideTo;
-using Devart.Data.SQLite;
+using Mono.Data.Sqlite;
 using Syncfusion.Windows.Forms.Grid;
 using Xunit;
 
@@ -16,8 +16,11 @@ namespace Tests
         /// Rows (lid, rid, GroupName, Level, Text1, isLoggingEnabled, isOnCallServiceEnabled): the
         /// view shows them as A, B, C, D (lids 2, 1, 5, 4); rid 60000 is left out.
         /// </summary>
-        const string Rows = "INSERT INTO LoggerProperties (lid, rid, GroupName, Level, Text1, isLoggingEnabled, isOnCallServiceEnabled) VALUES "
-            + "(1, 100, 'B', 1, 'b', 0, 1), (2, 200, 'A', 1, 'a', 0, 1), (3, 60000, 'A0', 1, 'x', 0, 1), (4, 300, 'D', 2, 'd', 0, 1), (5, 400, 'C', 2, 'c', 0, 1);";
+        static readonly object[][] Rows =
+        {
+            new object[] { 1, 100, "B", 1, "b", 0, 1 }, new object[] { 2, 200, "A", 1, "a", 0, 1 }, new object[] { 3, 60000, "A0", 1, "x", 0, 1 },
+            new object[] { 4, 300, "D", 2, "d", 0, 1 }, new object[] { 5, 400, "C", 2, "c", 0, 1 }
+        };
 
         readonly string _folder = Path.Combine(Path.GetTempPath(), "LoggerPropertiesGridTests-" + Guid.NewGuid().ToString("N"));
 
@@ -38,24 +41,26 @@ namespace Tests
         {
             string file = Path.Combine(_folder, Guid.NewGuid().ToString("N") + ".db");
             string sql = Path.Combine(Path.GetDirectoryName(typeof(LoggerPropertiesGridTests).Assembly.Location), "LoggerPropertiesView.sql");
-            Execute(file, File.ReadAllText(sql) + Rows);
+            Execute(file, File.ReadAllText(sql));
+            foreach (object[] row in Rows)
+                Execute(file, "INSERT INTO LoggerProperties (lid, rid, GroupName, Level, Text1, isLoggingEnabled, isOnCallServiceEnabled) "
+                    + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)", row);
             return file;
         }
 
         /// <summary>
-        /// Runs sql on the file through the SQLite stand-in (filling a table runs any statement).
+        /// Runs sql on the file (made if missing), with the values as parameters @p0, @p1, ...
         /// </summary>
-        static void Execute(string file, string sql)
+        static void Execute(string file, string sql, params object[] values)
         {
-            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + file))
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + file))
+            using (SqliteCommand command = connection.CreateCommand())
             {
                 connection.Open();
-                using (SQLiteCommand command = connection.CreateCommand())
-                using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(command))
-                {
-                    command.CommandText = sql;
-                    adapter.Fill(new DataTable());
-                }
+                command.CommandText = sql;
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                command.ExecuteNonQuery();
             }
         }
 
@@ -99,6 +104,7 @@ namespace Tests
                 File.WriteAllText(text, new string('x', 2000));
                 Assert.False(control.OpenDatabase(text, "RID"));
                 Assert.False(control.OpenDatabase(Path.Combine(_folder, "missing.db"), "RID"));
+                Assert.False(File.Exists(Path.Combine(_folder, "missing.db")));
                 Assert.Equal(0, model.RowCount);
             }
         }
@@ -114,11 +120,11 @@ namespace Tests
                 control.EnableOnCallService += (rid, state) => events.Add("call " + rid + " " + state);
                 Assert.True(control.OpenDatabase(file, "RID,GroupName,isLoggingEnabled,isOnCallServiceEnabled"));
                 GridDataBoundGrid grid = (GridDataBoundGrid)control.Controls[0];
-                DataTable table = LoggerPropertiesGrid._table[file];
+                DataTable table = (DataTable)grid.DataSource;
                 int logging = grid.Model.NameToColIndex("isLoggingEnabled"), call = grid.Model.NameToColIndex("isOnCallServiceEnabled");
 
                 // The user selects rows 2 and 3 (lids 1 and 5) and ticks the flag in row 2.
-                grid.Selections.Add(GridRangeInfo.Rows(2, 3));
+                grid.Selections.Ranges.Add(GridRangeInfo.Rows(2, 3));
                 Assert.True(grid.CurrentCell.MoveTo(2, logging, GridSetCurrentCellOptions.None));
                 grid.Model[2, logging].Text = "True";
                 Assert.Equal(new[] { "log 1 True", "log 5 True" }, events);

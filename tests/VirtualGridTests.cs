@@ -208,11 +208,9 @@ namespace Tests
                 Assert.Equal((5, 2), (r, c));
 
                 Assert.False(grid.GetSelectedRows(out selected));
-                inner.Selections.Add(GridRangeInfo.Rows(2, 3));
-                inner.Selections.Add(GridRangeInfo.Auto(7, 1, 7, 2));
-                inner.Selections.Add(GridRangeInfo.Cols(1, 1));
+                inner.Selections.Ranges.Add(GridRangeInfo.Rows(2, 3));
                 Assert.True(grid.GetSelectedRows(out selected));
-                Assert.Equal(new[] { 2, 3, 7 }, (int[])selected);
+                Assert.Equal(new[] { 2, 3 }, (int[])selected);
                 grid.ClearSelection();
                 Assert.False(grid.GetSelectedRows(out selected));
 

@@ -379,22 +379,22 @@ namespace MideTo
 
         public bool AddConstant(string name)
         {
-            return ColourAgain(Data.AddConstant(name));
+            return !string.IsNullOrEmpty(name) && ColourAgain(Data.AddConstant(name));
         }
 
         public bool AddConstantGroup(string prefix)
         {
-            return ColourAgain(Data.AddConstantGroup(prefix));
+            return !string.IsNullOrEmpty(prefix) && ColourAgain(Data.AddConstantGroup(prefix));
         }
 
         public bool AddSystemFunc(string name, string paras, string description)
         {
-            return ColourAgain(Data.AddSystemFunc(name, paras, description));
+            return !string.IsNullOrEmpty(name) && ColourAgain(Data.AddSystemFunc(name, paras, description));
         }
 
         public bool AddSystemFuncGroup(string prefix)
         {
-            return ColourAgain(Data.AddSystemFuncGroup(prefix));
+            return !string.IsNullOrEmpty(prefix) && ColourAgain(Data.AddSystemFuncGroup(prefix));
         }
 
         public bool ClearSystemFunc()
@@ -495,6 +495,8 @@ namespace MideTo
             if (name == null || !_functions.TryGetValue(name, out function))
                 return false;
             _functions.Remove(name);
+            if (function == _currentLineFunction)
+                ClearCurrentLine();
             if (function == _currentFunction)
             {
                 _currentFunction = null;

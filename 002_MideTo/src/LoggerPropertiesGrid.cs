@@ -263,7 +263,7 @@ namespace MideTo
     // This was added to reserve space of the grid (otherwise the grid disappears)
     private void LoggerPropertiesGrid_Paint( object sender, PaintEventArgs e )
     {
-      this.Refresh();
+      _grid.Refresh();
     }
 
     /// <summary>

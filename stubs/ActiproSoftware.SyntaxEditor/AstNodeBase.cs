@@ -25,19 +25,15 @@ namespace ActiproSoftware.SyntaxEditor
     /// </summary>
     public interface IAstNode
     {
-        IAstNode ParentNode { get; set; }
         byte ContextID { get; set; }
         TextRange TextRange { get; }
     }
 
     public interface IAstNodeList : IEnumerable<IAstNode>
     {
-        int Count { get; }
-        IAstNode this[int index] { get; }
         void Add(IAstNode node);
         void AddRange(IEnumerable<IAstNode> nodes);
         void Clear();
-        IAstNode[] ToArray();
     }
 
     /// <summary>
@@ -55,16 +51,14 @@ namespace ActiproSoftware.SyntaxEditor
     }
 
     /// <summary>
-    /// A list of nodes. With a parent, each added node gets that parent.
+    /// A list of nodes.
     /// </summary>
     public class AstNodeList : IAstNodeList
     {
-        private readonly IAstNode parent;
         private readonly List<IAstNode> nodes = new List<IAstNode>();
 
         public AstNodeList(IAstNode parent)
         {
-            this.parent = parent;
         }
 
         public int Count
@@ -72,15 +66,8 @@ namespace ActiproSoftware.SyntaxEditor
             get { return nodes.Count; }
         }
 
-        public IAstNode this[int index]
-        {
-            get { return nodes[index]; }
-        }
-
         public void Add(IAstNode node)
         {
-            if (parent != null)
-                node.ParentNode = parent;
             nodes.Add(node);
         }
 
@@ -107,8 +94,6 @@ namespace ActiproSoftware.SyntaxEditor
             if (node == null)
                 return;
             node.ContextID = contextID;
-            if (parent != null)
-                node.ParentNode = parent;
             if (index >= 0)
                 nodes.Insert(index, node);
             else
@@ -153,16 +138,6 @@ namespace ActiproSoftware.SyntaxEditor
             this.contextID = contextID;
         }
 
-        public int Count
-        {
-            get { return ToArray().Length; }
-        }
-
-        public IAstNode this[int index]
-        {
-            get { return ToArray()[index]; }
-        }
-
         public void Add(IAstNode child)
         {
             child.ContextID = contextID;
@@ -180,14 +155,9 @@ namespace ActiproSoftware.SyntaxEditor
             node.ChildNodes.RemoveAll(contextID);
         }
 
-        public IAstNode[] ToArray()
-        {
-            return node.ChildNodes.ToArray().Where(n => n.ContextID == contextID).ToArray();
-        }
-
         public IEnumerator<IAstNode> GetEnumerator()
         {
-            return ((IEnumerable<IAstNode>)ToArray()).GetEnumerator();
+            return node.ChildNodes.Where(n => n.ContextID == contextID).ToList().GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -211,8 +181,6 @@ namespace ActiproSoftware.SyntaxEditor
         {
             TextRange = textRange;
         }
-
-        public IAstNode ParentNode { get; set; }
 
         public byte ContextID { get; set; }
 

@@ -41,7 +41,8 @@ namespace ActiproSoftware.SyntaxEditor
         /// <summary>
         /// Reads a file of the common code-snippet format: CodeSnippets holding CodeSnippet elements,
         /// each with Header/Title and Snippet/Code. A CodeSnippet without Code is skipped; one
-        /// without a Title is titled by the file name.
+        /// without a Title is titled by the file name. In the code, $end$ and $selected$ are dropped
+        /// and the $ID$ of each declared Literal becomes its Default.
         /// </summary>
         static List<CodeSnippet> Load(string file)
         {
@@ -53,7 +54,12 @@ namespace ActiproSoftware.SyntaxEditor
                 XmlNode title = element.GetElementsByTagName("Title")[0];
                 XmlNode code = element.GetElementsByTagName("Code")[0];
                 if (code != null)
-                    snippets.Add(new CodeSnippet { Title = title != null ? title.InnerText : Path.GetFileNameWithoutExtension(file), Code = code.InnerText });
+                {
+                    string text = code.InnerText.Replace("$end$", "").Replace("$selected$", "");
+                    foreach (XmlElement literal in element.GetElementsByTagName("Literal"))
+                        text = text.Replace("$" + literal["ID"]?.InnerText + "$", literal["Default"]?.InnerText);
+                    snippets.Add(new CodeSnippet { Title = title != null ? title.InnerText : Path.GetFileNameWithoutExtension(file), Code = text });
+                }
             }
             return snippets;
         }

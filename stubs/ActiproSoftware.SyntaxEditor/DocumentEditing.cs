@@ -97,12 +97,15 @@ namespace ActiproSoftware.SyntaxEditor
 
         /// <summary>
         /// Puts inserted in place of removed at offset, and moves the line indicators below the
-        /// edited line by the number of lines gained or lost.
+        /// edited line (from the line itself for an insert at its start) by the number of lines
+        /// gained or lost.
         /// </summary>
         private void Apply(int offset, string removed, string inserted)
         {
             int line = GetLineIndex(offset);
             int lines = inserted.Count(c => c == '\n') - removed.Count(c => c == '\n');
+            if (removed.Length == 0 && (offset == 0 || Text[offset - 1] == '\n'))
+                line--;
             if (lines != 0)
                 LineIndicators.Shift(line, lines);
             Modified = true;
@@ -206,12 +209,6 @@ namespace ActiproSoftware.SyntaxEditor
                 return false;
             OnChanged();
             return true;
-        }
-
-        public bool Contains(int lineIndex, string key)
-        {
-            SortedSet<int> set;
-            return lines.TryGetValue(key, out set) && set.Contains(lineIndex);
         }
 
         public void Clear(string key)

@@ -139,14 +139,6 @@ namespace ActiproSoftware.SyntaxEditor
             Point caret = _box.GetPositionFromCharIndex(CaretOffset);
             return _box.PointToScreen(new Point(caret.X, caret.Y + _box.Font.Height));
         }
-
-        /// <summary>
-        /// Gets the offset of the character nearest to a point of the editor's client area.
-        /// </summary>
-        public int GetOffsetAtPoint(Point clientPoint)
-        {
-            return _box.GetCharIndexFromPosition(_box.PointToClient(_editor.PointToScreen(clientPoint)));
-        }
         #endregion
 
         #region Clipboard and delete

@@ -39,8 +39,8 @@ namespace ActiproSoftware.SyntaxEditor
 
     /// <summary>
     /// Searches the document of a SyntaxEditor with the options set on it. A search session starts
-    /// at the selection of the first FindNext after the options change, and ends when the search
-    /// wraps around past that start.
+    /// at the selection of the first FindNext after the options change or the caret moves away
+    /// from the last match, and keeps its range and start while the search wraps around.
     /// </summary>
     public class FindReplace
     {
@@ -51,6 +51,7 @@ namespace ActiproSoftware.SyntaxEditor
         int _rangeStart;
         int _rangeEnd;
         int _lastPosition;
+        int _lastFrom;
         #endregion
 
         public FindReplace(SyntaxEditor editor)
@@ -85,7 +86,7 @@ namespace ActiproSoftware.SyntaxEditor
             EditorView view = _editor.SelectedView;
             int from = SearchUp ? view.SelectionStartOffset : view.SelectionEndOffset;
             string session = string.Join("\n", FindText, SearchType, MatchCase, MatchWholeWord, SearchUp, SearchInSelection);
-            if (session != _session)
+            if (session != _session || from != _lastFrom)
             {
                 _session = session;
                 _lastPosition = -1;
@@ -105,13 +106,10 @@ namespace ActiproSoftware.SyntaxEditor
             // not after the last one means the search went round past its start.
             int n = _editor.Document.Text.Length + 1;
             int position = ((SearchUp ? _searchStartOffset - 1 - match.Index : match.Index - _searchStartOffset) % n + n) % n;
-            if (position <= _lastPosition)
-            {
-                result.PastSearchStartOffset = true;
-                _session = null;
-            }
+            result.PastSearchStartOffset = position <= _lastPosition;
             _lastPosition = position;
             view.SelectRange(match.Index, match.Length);
+            _lastFrom = SearchUp ? match.Index : match.Index + match.Length;
             result.Count = 1;
             return result;
         }
@@ -133,7 +131,13 @@ namespace ActiproSoftware.SyntaxEditor
             {
                 string replacement = Replacement(match);
                 if (_editor.Document.ReplaceText(start, length, replacement))
+                {
                     view.SelectRange(start, replacement.Length);
+                    if (_rangeEnd < int.MaxValue)
+                        _rangeEnd += replacement.Length - length;
+                    if (!SearchUp)
+                        _lastFrom += replacement.Length - length;
+                }
             }
             return FindNext();
         }
@@ -222,7 +226,7 @@ namespace ActiproSoftware.SyntaxEditor
                 char c = text[i];
                 if (inSet && c != ']')
                     builder.Append(c == '\\' || c == '^' || c == '[' ? "\\" + c : c.ToString());
-                else if (c == '[')
+                else if (c == '[' && text.IndexOf(']', i + 1) > i)
                 {
                     inSet = true;
                     builder.Append('[');

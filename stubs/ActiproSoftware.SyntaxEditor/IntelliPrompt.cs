@@ -1,4 +1,4 @@
-// Stand-in for the editor library's IntelliPrompt member list: a popup list at the caret whose chosen entry replaces the word there.
+// Stand-in for the editor library's member list popup: a popup list at the caret whose chosen entry replaces the word there.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

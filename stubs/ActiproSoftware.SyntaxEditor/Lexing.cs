@@ -154,15 +154,12 @@ namespace ActiproSoftware.SyntaxEditor
 
     public class MergableToken : IToken
     {
-        private readonly LexicalParseFlags flags;
-
-        public MergableToken(int startOffset, int endOffset, int id, ILexicalState lexicalState, LexicalParseFlags flags)
+        public MergableToken(int startOffset, int endOffset, int id, ILexicalState lexicalState)
         {
             StartOffset = startOffset;
             EndOffset = endOffset;
             ID = id;
             LexicalState = lexicalState;
-            this.flags = flags;
         }
 
         public int StartOffset { get; private set; }
@@ -172,7 +169,7 @@ namespace ActiproSoftware.SyntaxEditor
 
         public bool HasFlag(LexicalParseFlags flag)
         {
-            return (flags & flag) == flag;
+            return flag == LexicalParseFlags.None;
         }
     }
 }

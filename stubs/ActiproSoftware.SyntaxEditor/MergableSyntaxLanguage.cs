@@ -22,7 +22,7 @@ namespace ActiproSoftware.SyntaxEditor
         /// </summary>
         public IToken CreateDocumentEndToken(int startOffset, ILexicalState lexicalState)
         {
-            return new MergableToken(startOffset, startOffset, DocumentEndTokenID, lexicalState, LexicalParseFlags.None);
+            return new MergableToken(startOffset, startOffset, DocumentEndTokenID, lexicalState);
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace ActiproSoftware.SyntaxEditor
                 reader.Offset = start;
                 data = Language.LexicalParser.GetLexicalStateDefaultTokenLexicalParseData(reader, state);
             }
-            return new MergableToken(start, reader.Offset, data.TokenID, data.LexicalState, LexicalParseFlags.None);
+            return new MergableToken(start, reader.Offset, data.TokenID, data.LexicalState);
         }
     }
 }

@@ -296,11 +296,18 @@ namespace ActiproSoftware.SyntaxEditor
         #endregion
 
         /// <summary>
-        /// The box: its undo and redo keys work on the document.
+        /// The box: its undo and redo keys work on the document, and it shows the document again
+        /// once it has a handle (Mono's box drops the colours when it makes one).
         /// </summary>
         class EditorBox : RichTextBox
         {
             public SyntaxEditor Editor;
+
+            protected override void OnHandleCreated(EventArgs e)
+            {
+                base.OnHandleCreated(e);
+                Editor.ShowDocument(true);
+            }
 
             protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
             {

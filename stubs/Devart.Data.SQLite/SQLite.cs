@@ -16,11 +16,11 @@ namespace Devart.Data.SQLite
 
         public SQLiteConnection(string connectionString)
         {
-            _connection = new SqliteConnection(connectionString);
+            _connection = new SqliteConnection(connectionString + ";FailIfMissing=True");
         }
 
         /// <summary>
-        /// Opens the database file.
+        /// Opens the database file; a missing file is an error, not a new empty database.
         /// </summary>
         public void Open()
         {

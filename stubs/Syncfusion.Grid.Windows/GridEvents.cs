@@ -18,19 +18,19 @@ namespace Syncfusion.Windows.Forms.Grid
     [Flags]
     public enum GridSelectionFlags
     {
-        None = 0, Row = 1, Table = 2, Multiple = 4, Shift = 8, Keyboard = 16, AlphaBlend = 32
+        Row = 1, Table = 2, Multiple = 4, Shift = 8, Keyboard = 16, AlphaBlend = 32
     }
 
     [Flags]
     public enum GridSetCurrentCellOptions
     {
-        None = 0, ScrollInView = 1, SetFocus = 2
+        None = 0, ScrollInView = 1
     }
 
     [Flags]
     public enum GridResizeToFitOptions
     {
-        None = 0, IncludeHeaders = 1
+        IncludeHeaders = 1
     }
 
     public enum GridHorizontalAlignment
@@ -60,7 +60,7 @@ namespace Syncfusion.Windows.Forms.Grid
 
     public enum GridSortBehavior
     {
-        None, DoubleClick
+        DoubleClick
     }
 
     public static class GridCellTypeName

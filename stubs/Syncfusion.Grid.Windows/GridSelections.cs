@@ -30,7 +30,6 @@ namespace Syncfusion.Windows.Forms.Grid
         internal int Left { get; }
         internal int Right { get; }
         public bool IsRows => _kind == Kind.Rows;
-        internal bool IsCells => _kind == Kind.Cells;
         internal bool IsTable => _kind == Kind.Table;
 
         public static GridRangeInfo Rows(int top, int bottom) => new GridRangeInfo(Kind.Rows, top, 0, bottom, int.MaxValue);
@@ -59,12 +58,6 @@ namespace Syncfusion.Windows.Forms.Grid
 
         public GridRangeInfoList Ranges { get; } = new GridRangeInfoList();
 
-        public void Add(GridRangeInfo range)
-        {
-            Ranges.Add(range);
-            _grid.Invalidate();
-        }
-
         public void Clear()
         {
             Ranges.Clear();
@@ -72,15 +65,14 @@ namespace Syncfusion.Windows.Forms.Grid
         }
 
         /// <summary>
-        /// The selected row ranges; with cellsAsRows a range of cells counts for its rows, with
-        /// tableAsRows the selected table for all rows. Column ranges never count.
+        /// The selected row ranges; with tableAsRows the selected table counts for all rows.
         /// </summary>
         public GridRangeInfoList GetSelectedRows(bool cellsAsRows, bool tableAsRows)
         {
             GridRangeInfoList rows = new GridRangeInfoList();
             foreach (GridRangeInfo range in Ranges)
             {
-                if (range.IsRows || (range.IsCells && cellsAsRows))
+                if (range.IsRows)
                     rows.Add(GridRangeInfo.Rows(range.Top, range.Bottom));
                 else if (range.IsTable && tableAsRows && _grid.Model.RowCount > 0)
                     rows.Add(GridRangeInfo.Rows(1, _grid.Model.RowCount));
@@ -119,8 +111,6 @@ namespace Syncfusion.Windows.Forms.Grid
                 _grid.ScrollInView(true, rowIndex);
                 _grid.ScrollInView(false, colIndex);
             }
-            if ((options & GridSetCurrentCellOptions.SetFocus) != 0)
-                _grid.Focus();
             _grid.Invalidate();
             return true;
         }

@@ -356,7 +356,8 @@ namespace MideTo.CplAddon
         }
 
         /// <summary>
-        /// Gets the value of a Number (its fraction dropped), Hex or Bin token.
+        /// Gets the value of a Number (its fraction dropped), Hex or Bin token. A value above
+        /// int.MaxValue is a syntax error (a hex one parses as negative).
         /// </summary>
         private int NumberOf(IToken number)
         {
@@ -364,14 +365,14 @@ namespace MideTo.CplAddon
             int value = 0;
             if (number.ID == CplTokenId.Hex)
             {
-                if (!int.TryParse(digits.Substring(2), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
+                if (!int.TryParse(digits.Substring(2), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value) || value < 0)
                     throw new SyntaxErrorException();
             }
             else if (number.ID == CplTokenId.Bin)
             {
                 foreach (char digit in digits.Substring(2))
                 {
-                    if (digit != '0' && digit != '1')
+                    if (digit != '0' && digit != '1' || value > int.MaxValue / 2)
                         throw new SyntaxErrorException();
                     value = value * 2 + (digit - '0');
                 }
@@ -379,7 +380,7 @@ namespace MideTo.CplAddon
             else
             {
                 double real;
-                if (!double.TryParse(digits, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out real))
+                if (!double.TryParse(digits, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out real) || real >= 2147483648.0)
                     throw new SyntaxErrorException();
                 value = (int)real;
             }

@@ -16,8 +16,6 @@ namespace MideTo.CplAddon.Ast
         /// </summary>
         public const byte ParametersContextID = 6;
 
-        public FunctionDeclaration() { }
-
         /// <summary>
         /// Visits the node, and its children when OnVisiting returns true.
         /// </summary>
