@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using MideTo;
@@ -88,12 +89,12 @@ namespace Example
         {
             VirtualGrid grid = AddTab("VirtualGrid", new VirtualGrid());
             grid.QueryRowCount += (out bool ok, out int count) => { ok = true; count = 1000; };
-            grid.QueryColCount += (out bool ok, out int count) => { ok = true; count = 6; };
+            grid.QueryColCount += (out bool ok, out int count) => { ok = true; count = 7; };
             grid.QueryCellValue += (out bool ok, int row, int col, out string value) =>
             {
                 ok = true;
                 if (row == 0)
-                    value = col == 0 ? "" : new[] { "", "Name", "Row", "Square", "State", "Choice", "Hex" }[col];
+                    value = col == 0 ? "" : new[] { "", "Name", "Row", "Square", "State", "Choice", "Hex", "Level" }[col];
                 else if (col == 0)
                     value = row.ToString();
                 else
@@ -107,12 +108,16 @@ namespace Example
             grid.RowHeightsChanging += (from, to, heights) => Print("VirtualGrid", "RowHeightsChanging " + from + ".." + to);
             grid.ColWidthsChanging += (from, to, widths) => Print("VirtualGrid", "ColWidthsChanging " + from + ".." + to);
             grid.ColsHiding += (int from, int to, object values, out bool cancel) => { cancel = false; Print("VirtualGrid", "ColsHiding " + from + ".." + to); };
+            grid.QueryScrollTipFeedback += (out bool ok, int row, int col, out string feedback) => { ok = true; feedback = "Row " + row + ": " + CellValue(row, 1); };
             grid.Click += () => Print("VirtualGrid", "Click");
 
             grid.SetImageStrip(4, 16, ImageStrip(16));
             grid.SetChoiceList(5, "low\nmiddle\nhigh");
             grid.SetCellType(5, "ComboBox");
+            grid.SetImageList(7, new[] { Color.Green, Color.Yellow, Color.Red }.Select(Dot).ToArray());
             grid.AllowResizeCols = true;
+            grid.AllowResizeRows = true;
+            grid.VerticalScrollTips = true;
             grid.SetColWidth(1, 80);
             grid.SetRowHeight(-1, -1, 22);
             grid.FreezeColRange(1, 1);
@@ -129,8 +134,18 @@ namespace Example
                 case 3: return (row * row).ToString();
                 case 4: return (row % 4).ToString();
                 case 5: return new[] { "low", "middle", "high" }[row % 3];
+                case 7: return (row % 3).ToString();
                 default: return "0x" + row.ToString("X");
             }
+        }
+
+        static Image Dot(Color color)
+        {
+            Bitmap image = new Bitmap(12, 12);
+            using (Graphics g = Graphics.FromImage(image))
+            using (Brush brush = new SolidBrush(color))
+                g.FillEllipse(brush, 1, 1, 10, 10);
+            return image;
         }
 
         /// <summary>

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using MideTo;
 using Mono.Data.Sqlite;
 using Syncfusion.Windows.Forms.Grid;
@@ -69,6 +71,17 @@ namespace Tests
             return table.Rows.Cast<DataRow>().Select(row => row[name]).ToArray();
         }
 
+        /// <summary>
+        /// The user clicks the middle of a cell, where a flag cell shows its check box.
+        /// </summary>
+        static void Click(GridDataBoundGrid grid, int row, int col)
+        {
+            GridModel model = grid.Model;
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, model.ColWidths.GetTotal(0, col - 1) + model.ColWidths.GetTotal(col, col) / 2,
+                model.RowHeights.GetTotal(0, row - 1) + model.RowHeights.GetTotal(row, row) / 2, 0);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
+        }
+
         [Fact]
         public void J8_OpenDatabaseShowsTheViewWithTheHostsHeadersOncePerFile()
         {
@@ -125,18 +138,22 @@ namespace Tests
 
                 // The user selects rows 2 and 3 (lids 1 and 5) and ticks the flag in row 2.
                 grid.Selections.Ranges.Add(GridRangeInfo.Rows(2, 3));
-                Assert.True(grid.CurrentCell.MoveTo(2, logging, GridSetCurrentCellOptions.None));
-                grid.Model[2, logging].Text = "True";
+                Click(grid, 2, logging);
                 Assert.Equal(new[] { "log 1 True", "log 5 True" }, events);
                 Assert.Equal(new object[] { false, true, true, false }, Column(table, "isLoggingEnabled"));
                 Assert.Equal("True", grid.Model[3, logging].Text);
 
                 events.Clear();
-                Assert.True(grid.CurrentCell.MoveTo(3, call, GridSetCurrentCellOptions.None));
-                grid.Model[3, call].Text = "False";
+                Click(grid, 3, call);
                 Assert.Equal(new[] { "call 1 False", "call 5 False" }, events);
                 Assert.Equal(new object[] { true, false, false, true }, Column(table, "isOnCallServiceEnabled"));
                 Assert.DoesNotContain(table.Rows.Cast<DataRow>(), row => row.HasVersion(DataRowVersion.Proposed));
+
+                // A tick in a row outside the selection selects that row alone first.
+                events.Clear();
+                Click(grid, 4, logging);
+                Assert.Equal(new[] { "log 4 True" }, events);
+                Assert.Equal(new[] { 4 }, grid.Selections.GetSelectedRows(false, false).Select(range => range.Top));
             }
         }
     }

@@ -177,6 +177,7 @@ namespace Tests
 
                 Assert.Same(list, Cell(grid, 1, 2).ImageList);
                 Assert.Same(hostList, Cell(grid, 1, 3).ImageList);
+                Assert.Equal(2, Cell(grid, 1, 3).ImageIndex);
                 Assert.Null(Cell(grid, 1, 1).ImageList);
 
                 grid.SetBackgroundImage(Strip(8, Color.Green));

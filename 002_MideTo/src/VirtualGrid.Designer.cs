@@ -299,6 +299,10 @@ namespace MideTo
                     e.Handled = true;
                 }
             }
+            // As for an image strip, the cell's value is the index of its image.
+            int imageIndex;
+            if (e.Style.ImageList != null && int.TryParse(Convert.ToString(e.Style.CellValue), out imageIndex))
+                e.Style.ImageIndex = imageIndex;
             #endregion
 
             #region Handle Color

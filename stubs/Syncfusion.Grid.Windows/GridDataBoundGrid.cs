@@ -64,7 +64,7 @@ namespace Syncfusion.Windows.Forms.Grid
                 style.CellValue = row == 0 ? Table.Columns[col - 1].ColumnName : Table.Rows[row - 1][col - 1];
         }
 
-        void Write(int rowIndex, int colIndex, string text)
+        internal override void Write(int rowIndex, int colIndex, string text)
         {
             if (rowIndex < 1 || colIndex < 1 || rowIndex > RowCount || colIndex > ColCount)
                 return;

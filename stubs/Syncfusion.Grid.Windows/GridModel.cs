@@ -206,6 +206,13 @@ namespace Syncfusion.Windows.Forms.Grid
         }
 
         /// <summary>
+        /// Writes a cell's text; a model that holds no data ignores it.
+        /// </summary>
+        internal virtual void Write(int rowIndex, int colIndex, string text)
+        {
+        }
+
+        /// <summary>
         /// The text of the style's value (GridStyleInfo.Text), as QueryCellText may give it.
         /// </summary>
         internal string GetCellText(GridStyleInfo style) => RaiseText(QueryCellText, style, Convert.ToString(style.CellValue));
@@ -233,13 +240,14 @@ namespace Syncfusion.Windows.Forms.Grid
             return e.Handled ? e.Size : size;
         }
 
-        internal void SetSizes(bool rows, int fromIndex, int toIndex, int size)
+        internal bool SetSizes(bool rows, int fromIndex, int toIndex, int size)
         {
             GridRowColSizeChangingEventArgs e = new GridRowColSizeChangingEventArgs { From = fromIndex, To = toIndex, Values = Enumerable.Repeat(size, Math.Max(0, toIndex - fromIndex + 1)).ToArray() };
             (rows ? RowHeightsChanging : ColWidthsChanging)?.Invoke(this, e);
             for (int i = fromIndex; i <= toIndex && !e.Cancel; i++)
                 (rows ? RowHeights : ColWidths)._sizes[i] = e.Values[i - fromIndex];
             Refresh();
+            return !e.Cancel;
         }
 
         internal void SetColsHidden(int fromIndex, int toIndex, bool hide)

@@ -65,6 +65,15 @@ namespace Syncfusion.Windows.Forms.Grid
         }
 
         /// <summary>
+        /// Adds the row range unless a selected row range already holds it.
+        /// </summary>
+        internal void AddRows(GridRangeInfo rows)
+        {
+            if (!Ranges.Exists(range => range.IsRows && range.Top <= rows.Top && range.Bottom >= rows.Bottom))
+                Ranges.Add(rows);
+        }
+
+        /// <summary>
         /// The selected row ranges; with tableAsRows the selected table counts for all rows.
         /// </summary>
         public GridRangeInfoList GetSelectedRows(bool cellsAsRows, bool tableAsRows)
