@@ -21,6 +21,7 @@ namespace Example
             + "values (@rid, @group, 1, @text, @logging, 0)";
 
         TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
+        MenuStrip _menu = new MenuStrip();
 
         [STAThread]
         static void Main()
@@ -34,6 +35,8 @@ namespace Example
             Text = "MideTo controls";
             Size = new Size(900, 600);
             Controls.Add(_tabs);
+            Controls.Add(_menu);
+            MainMenuStrip = _menu;
             AddCplEdit();
             AddVirtualGrid();
             AddLoggerPropertiesGrid();
@@ -80,6 +83,48 @@ namespace Example
             edit.FocusLost += () => Print("CplEdit", "FocusLost");
             edit.Click += () => Print("CplEdit", "Click");
             Print("CplEdit", "editing " + edit.CurrentFunc() + ", functions Main and Helper");
+            AddCplEditMenu(edit);
+        }
+
+        /// <summary>
+        /// The host's own menu of CplEdit commands, enabled while its tab is shown; each item calls
+        /// the control and prints what comes back. Step sets the current function's next line as
+        /// the current statement, as a debugger stepping through it would.
+        /// </summary>
+        void AddCplEditMenu(CplEdit edit)
+        {
+            ToolStripMenuItem menu = new ToolStripMenuItem("CplEdit");
+            _menu.Items.Add(menu);
+            _tabs.SelectedIndexChanged += (s, e) => menu.Enabled = _tabs.SelectedTab == edit.Parent;
+            int step = 0;
+            ToolStripItemCollection items = menu.DropDownItems;
+            items.Add("Find / Replace", null, (s, e) => edit.FindReplace());
+            items.Add("Member list", null, (s, e) => Print("CplEdit", "ShowIntelliPromptMemberList " + edit.ShowIntelliPromptMemberList()));
+            items.Add("Insert snippet", null, (s, e) => Print("CplEdit", "ShowInsertSnippetPopup " + edit.ShowInsertSnippetPopup()));
+            items.Add("Toggle breakpoint", null, (s, e) =>
+            {
+                int line;
+                bool set = edit.ToggleBreakpoint(out line);
+                Print("CplEdit", "ToggleBreakpoint line " + line + ": " + (set ? "set" : "cleared"));
+            });
+            items.Add("Step", null, (s, e) =>
+            {
+                edit.SetCurrentLine(edit.CurrentFunc(), ++step);
+                Print("CplEdit", "SetCurrentLine " + edit.CurrentFunc() + " " + step);
+            });
+            items.Add("Stop debugging", null, (s, e) =>
+            {
+                step = 0;
+                edit.ClearCurrentLine();
+                Print("CplEdit", "ClearCurrentLine");
+            });
+            items.Add("Rename", null, (s, e) => edit.RenameSelectedText());
+            items.Add("Create push GUID", null, (s, e) =>
+            {
+                string guid;
+                int status = edit.CreateGuid("EXAMPLE-HOST-LICENCE-0001", "Example", out guid);
+                Print("CplEdit", "CreateGuid status " + status + ", GUID \"" + guid + "\"");
+            });
         }
         #endregion
 
@@ -209,15 +254,26 @@ namespace Example
         #endregion
 
         #region Imation
+        /// <summary>
+        /// Creates the SDK the first time the tab is shown, so that its child form takes the tab's area.
+        /// </summary>
         void AddImation()
         {
             Imation imation = AddTab("Imation", new Imation());
             imation.Dock = DockStyle.None;
             imation.Click += () => Print("Imation", "Click");
-            imation.CreateImation(320, 240);
-            imation.SetEvent(1, 4);
-            imation.SetState(1, 2);
-            Print("Imation", "event " + imation.GetEvent(1) + ", state " + imation.GetState(1) + ", result " + imation.GetResult(1, "Double"));
+            EventHandler create = null;
+            create = (s, e) =>
+            {
+                if (!imation.Visible)
+                    return;
+                imation.VisibleChanged -= create;
+                imation.CreateImation(320, 240);
+                imation.SetEvent(1, 4);
+                imation.SetState(1, 2);
+                Print("Imation", "event " + imation.GetEvent(1) + ", state " + imation.GetState(1) + ", result " + imation.GetResult(1, "Double"));
+            };
+            imation.VisibleChanged += create;
         }
         #endregion
     }
