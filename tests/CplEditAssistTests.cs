@@ -52,13 +52,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// Enter pressed in the popup's list.
+        /// Enter pressed in the editor's box while a popup is shown.
         /// </summary>
-        static void ChooseInPopup()
+        static void ChooseInPopup(CplEdit edit)
         {
-            ListBox list = PopupList();
-            Message enter = Message.Create(list.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero);
-            list.WindowTarget.OnMessage(ref enter);
+            Control box = Editor(edit).Controls[0];
+            Message enter = Message.Create(box.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero);
+            box.WindowTarget.OnMessage(ref enter);
         }
 
         [Fact]
@@ -124,11 +124,14 @@ namespace Tests
                 edit.AddGlobalVar("gCounter");
                 edit.AddSystemFuncGroup("SysGroup");
                 edit.AddConstantGroup("ConstGroup");
+                int lost = 0;
+                edit.FocusLost += () => lost++;
                 edit.SelectLine(1);
                 Assert.True(edit.ShowIntelliPromptMemberList());
                 Assert.Equal("gCounter", PopupList().SelectedItem.ToString());
-                ChooseInPopup();
+                ChooseInPopup(edit);
                 Assert.Equal("x = gCounter", edit.GetSource());
+                Assert.Equal(0, lost);
 
                 edit.EditSource("x = ");
                 edit.SelectLine(1);
@@ -136,7 +139,7 @@ namespace Tests
                 string[] items = PopupList().Items.Cast<object>().Select(i => i.ToString()).ToArray();
                 Assert.Subset(new HashSet<string>(items), new HashSet<string> { "if", "string", "SysPrint(text, count)", "ConstMax", "gCounter", "SysGroup", "ConstGroup" });
                 PopupList().SelectedItem = PopupList().Items.Cast<object>().First(i => i.ToString() == "SysPrint(text, count)");
-                ChooseInPopup();
+                ChooseInPopup(edit);
                 Assert.Equal("x = SysPrint", edit.GetSource());
                 edit.EditSource("x = qqq");
                 edit.SelectLine(1);
@@ -154,7 +157,7 @@ namespace Tests
                     edit.GoToLine(2);
                     Assert.True(edit.ShowInsertSnippetPopup());
                     Assert.Equal("return", PopupList().SelectedItem.ToString());
-                    ChooseInPopup();
+                    ChooseInPopup(edit);
                     Assert.Equal("x = 1;\nreturn 0;", edit.GetSource());
                     edit.CodeSnippetFolder = Path.Combine(folder, "missing");
                     Assert.False(edit.ShowInsertSnippetPopup());

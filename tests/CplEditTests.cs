@@ -142,9 +142,11 @@ namespace Tests
                 Assert.Equal(1, modified);
                 edit.Undo();
                 Assert.Equal(source, edit.GetSource());
+                Assert.Equal(7, View(edit).CaretOffset);
                 Assert.True(edit.CanRedo);
                 edit.Redo();
                 Assert.Equal("a = 1;\nx = 0;\nb = 2;\nc = 3;", edit.GetSource());
+                Assert.Equal(14, View(edit).CaretOffset);
                 Assert.Equal(3, modified);
 
                 edit.SelectLine(3);

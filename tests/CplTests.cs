@@ -69,7 +69,7 @@ namespace Tests
         public void J13_ParsesIfElseWithSwitchIntoCollapsibleNodes()
         {
             string source = "if (a == 1)\n{\n    switch (b)\n    {\n        case 1: x = 2; break;\n"
-                + "        case 2: Beep(1, 2);\n        default: return;\n    }\n}\nelse if (b) x = -1 + 2 * 0x3;\nelse\n{\n    y += 3;\n}";
+                + "        case 'a': Beep(1, 2);\n        default: return;\n    }\n}\nelse if (b) x = -1 + 2 * 0x3;\nelse\n{\n    y += 3;\n}";
             CompilationUnit unit = (CompilationUnit)Parse(source).SemanticParseData;
             IfStatement ifStatement = Assert.IsType<IfStatement>(Assert.Single(unit.Statements));
             Assert.Equal(source, TextOf(source, ifStatement));
@@ -78,7 +78,7 @@ namespace Tests
             Assert.StartsWith("switch (b)", TextOf(source, switchStatement));
             Assert.EndsWith("return;\n    }", TextOf(source, switchStatement));
             BlockStatement[] labels = switchStatement.Statements.OfType<BlockStatement>().ToArray();
-            Assert.Equal(new[] { "case 1: x = 2; break;", "case 2: Beep(1, 2);", "default: return;" }, labels.Select(l => TextOf(source, l)));
+            Assert.Equal(new[] { "case 1: x = 2; break;", "case 'a': Beep(1, 2);", "default: return;" }, labels.Select(l => TextOf(source, l)));
             Assert.IsType<CaseStatement>(labels[0]);
             Assert.IsType<CaseStatement>(labels[1]);
             Assert.IsType<DefaultStatement>(labels[2]);

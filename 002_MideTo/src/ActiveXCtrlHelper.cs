@@ -42,7 +42,7 @@ namespace MideTo
                 clsid.CreateSubKey(@"Implemented Categories\{40FC6ED4-2438-11CF-A3DB-080036F12502}").Close();
                 using (RegistryKey miscStatus = clsid.CreateSubKey("MiscStatus"))
                 {
-                    // OLEMISC_RECOMPOSEONRESIZE | CANTLINKINSIDE | INSIDEOUT | ACTIVATEWHENVISIBLE | SETCLIENTSITEFIRST
+                    // OLEMISC_RECOMPOSEONRESIZE | INSIDEOUT | ACTIVATEWHENVISIBLE | SETCLIENTSITEFIRST (0x20181)
                     miscStatus.SetValue("", "131457");
                 }
             }

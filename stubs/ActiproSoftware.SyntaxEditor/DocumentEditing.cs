@@ -43,6 +43,12 @@ namespace ActiproSoftware.SyntaxEditor
         /// </summary>
         public bool Modified { get; set; }
 
+        /// <summary>
+        /// Gets where the Undo or Redo being applied leaves the caret: at the end of the text it puts
+        /// back; -1 during any other change.
+        /// </summary>
+        internal int UndoCaretOffset { get; private set; } = -1;
+
         public bool CanUndo
         {
             get { return !ReadOnly && undoStack.Count > 0; }
@@ -83,7 +89,7 @@ namespace ActiproSoftware.SyntaxEditor
                 return;
             TextEdit edit = undoStack.Pop();
             redoStack.Push(edit);
-            Apply(edit.Offset, edit.NewText, edit.OldText);
+            Apply(edit.Offset, edit.NewText, edit.OldText, true);
         }
 
         public void Redo()
@@ -92,15 +98,15 @@ namespace ActiproSoftware.SyntaxEditor
                 return;
             TextEdit edit = redoStack.Pop();
             undoStack.Push(edit);
-            Apply(edit.Offset, edit.OldText, edit.NewText);
+            Apply(edit.Offset, edit.OldText, edit.NewText, true);
         }
 
         /// <summary>
         /// Puts inserted in place of removed at offset, and moves the line indicators below the
         /// edited line (from the line itself for an insert at its start) by the number of lines
-        /// gained or lost.
+        /// gained or lost. An undo or redo sets UndoCaretOffset meanwhile.
         /// </summary>
-        private void Apply(int offset, string removed, string inserted)
+        private void Apply(int offset, string removed, string inserted, bool undoing = false)
         {
             int line = GetLineIndex(offset);
             int lines = inserted.Count(c => c == '\n') - removed.Count(c => c == '\n');
@@ -110,6 +116,7 @@ namespace ActiproSoftware.SyntaxEditor
                 LineIndicators.Shift(line, lines);
             Modified = true;
             applyingEdit = true;
+            UndoCaretOffset = undoing ? offset + inserted.Length : -1;
             try
             {
                 Text = Text.Substring(0, offset) + inserted + Text.Substring(offset + removed.Length);
@@ -117,6 +124,7 @@ namespace ActiproSoftware.SyntaxEditor
             finally
             {
                 applyingEdit = false;
+                UndoCaretOffset = -1;
             }
         }
 

@@ -27,8 +27,10 @@ namespace ActiproSoftware.SyntaxEditor
     }
 
     /// <summary>
-    /// A popup list of items, shown at the caret of a SyntaxEditor, sorted by text. Enter or a
-    /// double click chooses the selected entry; Escape or leaving the list closes it.
+    /// A popup list of items, shown at the caret of a SyntaxEditor, sorted by text, while the editor
+    /// keeps the focus and the text goes on taking what is typed. The editor's Up, Down, Page Up and
+    /// Page Down keys move in the list; Enter, Tab or a double click chooses the selected entry;
+    /// Escape, or the editor's losing the focus, closes it.
     /// </summary>
     public class IntelliPromptMemberList
     {
@@ -37,6 +39,7 @@ namespace ActiproSoftware.SyntaxEditor
         readonly ListBox _list;
         int _offset;
         int _length;
+        int _textLength;
         #endregion
 
         public IntelliPromptMemberList(SyntaxEditor editor)
@@ -53,8 +56,8 @@ namespace ActiproSoftware.SyntaxEditor
             };
             _popup.Controls.Add(_list);
             _list.DoubleClick += (s, e) => Complete();
-            _list.KeyDown += OnListKeyDown;
-            _popup.Deactivate += (s, e) => Close();
+            editor.KeyDown += OnEditorKeyDown;
+            editor.LostFocus += (s, e) => Close();
             editor.Disposed += (s, e) => _popup.Dispose();
         }
 
@@ -86,7 +89,7 @@ namespace ActiproSoftware.SyntaxEditor
 
         /// <summary>
         /// Shows the entries that begin with prefix at the caret; choosing one replaces the text at
-        /// offset..offset+length. False when no entry fits.
+        /// offset..offset+length, with what was typed meanwhile. False when no entry fits.
         /// </summary>
         protected bool Show(int offset, int length, string prefix)
         {
@@ -95,13 +98,12 @@ namespace ActiproSoftware.SyntaxEditor
                 return false;
             _offset = offset;
             _length = length;
+            _textLength = Editor.Document.Text.Length;
             items.Sort((a, b) => string.Compare(a.Text, b.Text, StringComparison.OrdinalIgnoreCase));
             _list.Items.Clear();
             _list.Items.AddRange(items.ToArray());
             _list.SelectedIndex = 0;
-            _popup.Location = Editor.SelectedView.GetCaretScreenLocation();
-            _popup.Show();
-            _list.Focus();
+            Editor.ShowPopup(_popup);
             return true;
         }
 
@@ -114,7 +116,7 @@ namespace ActiproSoftware.SyntaxEditor
             Close();
             if (item == null)
                 return;
-            if (Editor.Document.ReplaceText(_offset, _length, item.InsertText))
+            if (Editor.Document.ReplaceText(_offset, _length + Editor.Document.Text.Length - _textLength, item.InsertText))
                 Editor.SelectedView.SelectRange(_offset + item.InsertText.Length, 0);
             Editor.Focus();
         }
@@ -125,15 +127,44 @@ namespace ActiproSoftware.SyntaxEditor
         }
         #endregion
 
-        void OnListKeyDown(object sender, KeyEventArgs e)
+        /// <summary>
+        /// Takes the list's keys from the editor while the list is shown.
+        /// </summary>
+        void OnEditorKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Enter)
-                Complete();
-            else if (e.KeyCode == Keys.Escape)
-                Close();
-            else
+            if (!_popup.Visible)
                 return;
-            e.Handled = true;
+            int page = Math.Max(1, _list.ClientSize.Height / _list.ItemHeight);
+            switch (e.KeyCode)
+            {
+                case Keys.Up:
+                    Move(-1);
+                    break;
+                case Keys.Down:
+                    Move(1);
+                    break;
+                case Keys.PageUp:
+                    Move(-page);
+                    break;
+                case Keys.PageDown:
+                    Move(page);
+                    break;
+                case Keys.Enter:
+                case Keys.Tab:
+                    Complete();
+                    break;
+                case Keys.Escape:
+                    Close();
+                    break;
+                default:
+                    return;
+            }
+            e.SuppressKeyPress = true;
+        }
+
+        void Move(int count)
+        {
+            _list.SelectedIndex = Math.Max(0, Math.Min(_list.SelectedIndex + count, _list.Items.Count - 1));
         }
 
         static bool IsWordChar(char c)

@@ -12,7 +12,7 @@ namespace ActiproSoftware.SyntaxEditor
     /// language's token colours, keeping the selection and the scroll position; each edit typed
     /// into the box goes into the document as an undoable edit (a read-only document refuses it and
     /// the box is drawn back). Mono's box draws no text background, so a marked line is drawn as a
-    /// band of the indicator's colour in a margin beside it.
+    /// band of the indicator's colour in a margin beside it; the margin also shows the outlining.
     /// </summary>
     public class SyntaxEditor : Control
     {
@@ -22,6 +22,7 @@ namespace ActiproSoftware.SyntaxEditor
         /// </summary>
         static readonly string[] IndicatorKeys = { "Bookmark", "Breakpoint", "CurrentStatement" };
         static readonly Color[] IndicatorColors = { Color.LightBlue, Color.Red, Color.Yellow };
+        const int IndicatorWidth = 12;
 
         readonly EditorBox _box;
         readonly Control _margin;
@@ -30,6 +31,7 @@ namespace ActiproSoftware.SyntaxEditor
         bool _showing;
         bool _editingFromBox;
         bool _showPending;
+        bool _showingPopup;
         int _mouseHoverOffset = -1;
         #endregion
 
@@ -41,11 +43,15 @@ namespace ActiproSoftware.SyntaxEditor
             _box.KeyDown += (s, e) => OnKeyDown(e);
             _box.KeyPress += (s, e) => OnKeyPress(e);
             _box.Click += (s, e) => OnClick(e);
-            _box.LostFocus += (s, e) => base.OnLostFocus(e);
+            _box.LostFocus += (s, e) =>
+            {
+                if (!_showingPopup)
+                    base.OnLostFocus(e);
+            };
             _box.MouseMove += (s, e) => SetMouseHoverOffset(OffsetAt(e.Location));
             _box.MouseLeave += (s, e) => SetMouseHoverOffset(-1);
             _box.VScroll += (s, e) => _margin.Invalidate();
-            _margin = new Control { Dock = DockStyle.Left, Width = 12, BackColor = SystemColors.Control };
+            _margin = new Control { Dock = DockStyle.Left, Width = IndicatorWidth + 18, BackColor = SystemColors.Control };
             _margin.Paint += OnMarginPaint;
             Controls.Add(_box);
             Controls.Add(_margin);
@@ -127,17 +133,40 @@ namespace ActiproSoftware.SyntaxEditor
         protected override void OnLostFocus(EventArgs e)
         {
         }
+
+        /// <summary>
+        /// Shows a popup below the caret while the box keeps the focus: Mono gives a shown form the
+        /// focus, so it goes straight back to the box, and LostFocus is not raised for it.
+        /// </summary>
+        internal void ShowPopup(Form popup)
+        {
+            popup.Location = _view.GetCaretScreenLocation();
+            _showingPopup = true;
+            try
+            {
+                popup.Show();
+                _box.Focus();
+            }
+            finally
+            {
+                _showingPopup = false;
+            }
+        }
         #endregion
 
         #region Document and box
         /// <summary>
         /// A change typed into the box is drawn once the box has finished with the key (once for
-        /// all keys waiting).
+        /// all keys waiting). After an undo or redo the caret goes to the end of the text it put back.
         /// </summary>
         void OnDocumentChanged(object sender, EventArgs e)
         {
             if (!_editingFromBox)
+            {
                 ShowDocument(true);
+                if (_document.UndoCaretOffset >= 0)
+                    _view.SelectRange(_document.UndoCaretOffset, 0);
+            }
             else if (IsHandleCreated && !_showPending)
             {
                 _showPending = true;
@@ -259,7 +288,8 @@ namespace ActiproSoftware.SyntaxEditor
         }
 
         /// <summary>
-        /// Draws a band in the indicator's colour beside each marked line.
+        /// Draws a band in the indicator's colour beside each marked line, and the outlining beside
+        /// the bands.
         /// </summary>
         void OnMarginPaint(object sender, PaintEventArgs e)
         {
@@ -268,7 +298,39 @@ namespace ActiproSoftware.SyntaxEditor
                 using (Brush brush = new SolidBrush(IndicatorColors[k]))
                     foreach (int line in _document.LineIndicators.GetLines(IndicatorKeys[k]))
                         if (line < _document.LineCount)
-                            e.Graphics.FillRectangle(brush, 0, top + _box.GetPositionFromCharIndex(_document.GetLineStartOffset(line)).Y, _margin.Width, _box.Font.Height);
+                            e.Graphics.FillRectangle(brush, 0, top + LineTop(_document.GetLineStartOffset(line)), IndicatorWidth, _box.Font.Height);
+            DrawOutlining(e.Graphics, _document.SemanticParseData as AstNodeBase, top, 0);
+        }
+
+        /// <summary>
+        /// Draws a thin bracket from the first line to the last of each collapsible node under node
+        /// whose indicator is visible; a nested one stands further right (up to four columns).
+        /// </summary>
+        void DrawOutlining(Graphics graphics, AstNodeBase node, int top, int depth)
+        {
+            if (node == null)
+                return;
+            foreach (IAstNode child in node.ChildNodes)
+            {
+                ICollapsibleNode collapsible = child as ICollapsibleNode;
+                bool shown = collapsible != null && collapsible.IsCollapsible && collapsible.IndicatorVisible;
+                if (shown)
+                {
+                    int x = IndicatorWidth + 2 + 4 * Math.Min(depth, 3);
+                    int first = top + LineTop(child.TextRange.StartOffset) + 2;
+                    int last = top + LineTop(child.TextRange.EndOffset) + _box.Font.Height - 2;
+                    graphics.DrawLines(Pens.Gray, new[] { new Point(x + 3, first), new Point(x, first), new Point(x, last), new Point(x + 3, last) });
+                }
+                DrawOutlining(graphics, child as AstNodeBase, top, shown ? depth + 1 : depth);
+            }
+        }
+
+        /// <summary>
+        /// Gets the top, in the box, of the line that holds an offset.
+        /// </summary>
+        int LineTop(int offset)
+        {
+            return _box.GetPositionFromCharIndex(_document.GetLineStartOffset(_document.GetLineIndex(offset))).Y;
         }
         #endregion
 

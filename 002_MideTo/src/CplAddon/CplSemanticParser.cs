@@ -316,6 +316,7 @@ namespace MideTo.CplAddon
                 case CplTokenId.False:
                     return new NumberExpression(Next().ID == CplTokenId.True ? 1 : 0, From(start));
                 case CplTokenId.String:
+                case CplTokenId.ConstCharacter:
                     string quoted = TextOf(Next());
                     return new ConstStringExpression(quoted.Substring(1, quoted.Length - 2), From(start));
                 case CplTokenId.Text:
