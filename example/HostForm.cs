@@ -270,7 +270,8 @@ namespace Example
 
         #region Imation
         /// <summary>
-        /// Creates the SDK the first time the tab is shown, so that its child form takes the tab's area.
+        /// Creates the SDK the first time the tab is shown, when the user first asks for the camera view.
+        /// The SDK's child window then fills the Imation control and is shown, hidden and moved with it.
         /// </summary>
         void AddImation()
         {

@@ -38,7 +38,7 @@ namespace Tests
                     child = f as FormChild ?? child;
                 Assert.NotNull(child);
                 Assert.True(child.Visible);
-                Assert.Equal(imation.RectangleToScreen(imation.ClientRectangle), child.Bounds);
+                Assert.Equal(imation.RectangleToScreen(imation.ClientRectangle), child.RectangleToScreen(child.ClientRectangle));
 
                 ax.SetEvent(2, 4);
                 ax.SetState(2, 3);

@@ -18,7 +18,7 @@ namespace Tests
                     child = f as FormChild ?? child;
                 Assert.NotNull(child);
                 Assert.True(child.Visible);
-                Assert.Equal(host.RectangleToScreen(host.ClientRectangle), child.Bounds);
+                Assert.Equal(host.RectangleToScreen(host.ClientRectangle), child.RectangleToScreen(child.ClientRectangle));
 
                 sdk.SetEvent(1, 5);
                 sdk.SetState(1, 3);

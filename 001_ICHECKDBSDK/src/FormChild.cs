@@ -9,7 +9,8 @@ namespace ICHECKDBSDK
     public class FormChild : Form
     {
         /// <summary>
-        /// When the host window is a managed control, the form takes that control's client area.
+        /// When the host window is a managed control, the form takes that control's client area, in
+        /// the host's own client coordinates: it fills the host once it is the host's child window.
         /// </summary>
         public FormChild(IntPtr hostHandle)
         {
@@ -20,7 +21,7 @@ namespace ICHECKDBSDK
             Control host = Control.FromHandle(hostHandle);
             if (host != null)
             {
-                Bounds = host.RectangleToScreen(host.ClientRectangle);
+                Bounds = host.ClientRectangle;
             }
         }
     }
