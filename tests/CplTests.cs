@@ -77,12 +77,16 @@ namespace Tests
             SwitchStatement switchStatement = Assert.IsType<SwitchStatement>(Assert.Single(ifStatement.Statements));
             Assert.StartsWith("switch (b)", TextOf(source, switchStatement));
             Assert.EndsWith("return;\n    }", TextOf(source, switchStatement));
-            BlockStatement[] labels = switchStatement.Statements.OfType<BlockStatement>().ToArray();
+            Assert.IsType<SimpleName>(switchStatement.Expression);
+            BlockStatement[] labels = switchStatement.Statements.Cast<BlockStatement>().ToArray();
             Assert.Equal(new[] { "case 1: x = 2; break;", "case 'a': Beep(1, 2);", "default: return;" }, labels.Select(l => TextOf(source, l)));
             Assert.IsType<CaseStatement>(labels[0]);
             Assert.IsType<CaseStatement>(labels[1]);
             Assert.IsType<DefaultStatement>(labels[2]);
-            Assert.IsType<EmptyStatement>(labels[0].Statements.Last());
+            Assert.IsType<NumberExpression>(((CaseStatement)labels[0]).Expression);
+            Assert.Equal(new[] { SimpleNodeType.SwitchStatement, SimpleNodeType.CaseStatement, SimpleNodeType.DefaultStatement },
+                new[] { switchStatement.NodeType, labels[0].NodeType, labels[2].NodeType });
+            Assert.IsType<EmptyStatement>(labels[0].Statements.ElementAt(1));
             Assert.IsType<FunctionAccessExpression>(labels[1].Statements.Last());
             Assert.IsType<ReturnStatement>(Assert.Single(labels[2].Statements));
             ElseStatement[] elses = ifStatement.ElseStatements.Cast<ElseStatement>().ToArray();

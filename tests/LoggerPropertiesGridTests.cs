@@ -119,6 +119,17 @@ namespace Tests
                 Assert.False(control.OpenDatabase(Path.Combine(_folder, "missing.db"), "RID"));
                 Assert.False(File.Exists(Path.Combine(_folder, "missing.db")));
                 Assert.Equal(0, model.RowCount);
+
+                // A paint of the view refreshes its grid, and does not paint the view again.
+                int paints = 0;
+                control.Paint += (sender, e) => paints++;
+                using (Form form = new Form())
+                {
+                    form.Controls.Add(control);
+                    form.Show();
+                    control.Refresh();
+                }
+                Assert.Equal(1, paints);
             }
         }
 

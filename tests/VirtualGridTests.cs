@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using MideTo;
 using Syncfusion.Windows.Forms.Grid;
@@ -222,6 +224,11 @@ namespace Tests
                 grid.SetCurrentCell(2, 1, (int)GridSetCurrentCellOptions.ScrollInView);
                 grid.SetCurrentCell(10, 1, (int)GridSetCurrentCellOptions.ScrollInView);
                 Assert.Equal(new[] { 10 }, tips);
+
+                int clicks = 0;
+                grid.Click += () => clicks++;
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(inner, new object[] { EventArgs.Empty });
+                Assert.Equal(1, clicks);
             }
         }
     }

@@ -707,9 +707,14 @@ namespace MideTo
         public void SetBackgroundImage(object image)
         {
             using (MemoryStream imageStream = new MemoryStream(image as byte[]))
+            using (Image streamImage = Image.FromStream(imageStream))
             {
-                Image actualImage = Image.FromStream(imageStream);
+                // A copy, as an image read from a stream needs the stream for as long as it lives.
+                Image actualImage = new Bitmap(streamImage);
+                Image previousImage = this._grid.BackgroundImage;
                 this._grid.BackgroundImage = actualImage;
+                if (previousImage != null)
+                    previousImage.Dispose();
             }
         }
 
@@ -752,7 +757,8 @@ namespace MideTo
                 Image realImage;
                 var imageArray = imageStripData as byte[];
                 using (MemoryStream imageStream = new MemoryStream(imageArray))
-                    realImage = Image.FromStream(imageStream);
+                using (Image streamImage = Image.FromStream(imageStream))
+                    realImage = new Bitmap(streamImage);
 
                 stripes.Add(new ImageStrip() { Size = imageSize, Strip = realImage });
                 stripes.Sort((a, b) => a.Size.CompareTo(b.Size));

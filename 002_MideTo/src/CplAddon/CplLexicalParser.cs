@@ -47,6 +47,7 @@ namespace MideTo.CplAddon
         public MatchType GetNextTokenLexicalParseData(ITextBufferReader reader, ILexicalState lexicalState, out ITokenLexicalParseData lexicalParseData)
         {
             int tokenID = 0;
+            int startOffset = reader.Offset;
             char ch = reader.Read();
 
             // Handle Identifier
@@ -244,7 +245,7 @@ namespace MideTo.CplAddon
                             }
                             else
                             {
-                                tokenID = CplTokenId.BooleanAnd;
+                                tokenID = CplTokenId.BooleanXor;
                             }
                         }
                         else
@@ -363,8 +364,10 @@ namespace MideTo.CplAddon
                 lexicalParseData = new LexicalStateAndIDTokenLexicalParseData(lexicalState, (byte)tokenID);
                 return MatchType.ExactMatch;
             }
-            // No token was found. Step back over the character read at the top of this method.
-            reader.ReadReverse();
+            // No token was found. Step back over every character read since the top of this
+            // method, including those a helper read, such as an unclosed literal's.
+            while (reader.Offset > startOffset)
+                reader.ReadReverse();
             lexicalParseData = null;
             return MatchType.NoMatch;
         }

@@ -394,6 +394,7 @@ namespace MideTo.CplAddon
         private static readonly int[,] BinaryOperators =
         {
             { CplTokenId.BooleanOr, (int)OperatorType.BooleanOr, 1 },
+            { CplTokenId.BooleanXor, (int)OperatorType.BooleanXor, 1 },
             { CplTokenId.BooleanAnd, (int)OperatorType.BooleanAnd, 2 },
             { CplTokenId.BinaryOr, (int)OperatorType.BinaryOr, 3 },
             { CplTokenId.BinaryXor, (int)OperatorType.BinaryXor, 4 },

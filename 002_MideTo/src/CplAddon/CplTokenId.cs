@@ -89,6 +89,7 @@ namespace MideTo.CplAddon
         public const int Subtract = 64;
         public const int Multiply = 65;
         public const int Modulo = 66;
+        public const int BooleanXor = 67;
 
         #endregion
 

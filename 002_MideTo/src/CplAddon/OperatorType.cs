@@ -31,6 +31,8 @@ namespace MideTo.CplAddon
         Greater,
         GreaterEqual,
         Lower,
-        LowerEqual
+        LowerEqual,
+
+        BooleanXor
     }
 }

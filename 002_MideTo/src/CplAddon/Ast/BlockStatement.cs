@@ -9,12 +9,12 @@ namespace MideTo.CplAddon.Ast
     internal class BlockStatement : Statement
     {
         /// <summary>
-        /// Statements and DefaultStatement's expression both use this slot, value 5.
+        /// The slot of the block's statements, value 5.
         /// </summary>
         public const byte StatementContextID = Statement.StatementContextIDBase;
         /// <summary>
-        /// Value 6 is the first ID free for subclasses. DefaultStatement builds its own base from
-        /// it.
+        /// Value 6 is the first ID free for subclasses. DefaultStatement takes it for its
+        /// expression.
         /// </summary>
         protected const byte BlockStatementContextIDBase = Statement.StatementContextIDBase + 1;
 

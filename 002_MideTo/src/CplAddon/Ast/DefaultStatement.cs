@@ -12,12 +12,11 @@ namespace MideTo.CplAddon.Ast
     internal class DefaultStatement : BlockStatement, ICollapsibleNode, IOutliningNodeParseData
     {
         /// <summary>
-        /// Equals BlockStatement.StatementContextID (5), the same slot that the inherited
-        /// Statements list reads.
+        /// Value 6, after the slot (5) that the inherited Statements list reads.
         /// </summary>
-        public const byte ExpressionContextID = BlockStatement.StatementContextID;
+        public const byte ExpressionContextID = IfStatementContextIDBase;
         /// <summary>
-        /// Value 6. Any further child slots of this node would start here.
+        /// Value 6, the first slot free after the block's statements; it holds the expression.
         /// </summary>
         protected const byte IfStatementContextIDBase = BlockStatement.BlockStatementContextIDBase;
 
@@ -59,16 +58,14 @@ namespace MideTo.CplAddon.Ast
         /// </summary>
         public override SimpleNodeType NodeType
         {
-            // Reports IfStatement, so code that switches on NodeType treats this node the same as
-            // that type.
-            get { return SimpleNodeType.IfStatement; }
+            get { return SimpleNodeType.DefaultStatement; }
         }
         /// <summary>
         /// Gets or sets the Expression for this node.
         /// </summary>
         public Expression Expression
         {
-            // The as-cast yields null if slot 5 holds a node that is not an Expression.
+            // The as-cast yields null if slot 6 holds a node that is not an Expression.
             get { return this.GetChildNode(DefaultStatement.ExpressionContextID) as Expression; }
             set { this.ChildNodes.Replace(value, DefaultStatement.ExpressionContextID); }
         }

@@ -22,6 +22,9 @@ namespace MideTo.CplAddon.Ast
         ElseIfStatement,
         ElseStatement,
         SimpleName,
-        VariableDeclarationStatement
+        VariableDeclarationStatement,
+        SwitchStatement,
+        CaseStatement,
+        DefaultStatement
     }
 }

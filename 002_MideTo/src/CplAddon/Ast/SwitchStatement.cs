@@ -12,7 +12,7 @@ namespace MideTo.CplAddon.Ast
         /// <summary>
         /// Represents the child id which holds expression contained within this instance.
         /// </summary>
-        public const byte ExpressionContextID = 5;
+        public const byte ExpressionContextID = IfStatementContextIDBase;
 
         /// <summary>
         /// Represents the base child id of this instance.
@@ -71,7 +71,7 @@ namespace MideTo.CplAddon.Ast
         {
             get
             {
-                return SimpleNodeType.IfStatement;
+                return SimpleNodeType.SwitchStatement;
             }
         }
 
