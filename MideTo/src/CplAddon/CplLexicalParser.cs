@@ -21,9 +21,9 @@ namespace MideTo.CplAddon
         {
             this.caseSensitive = caseSensitive;
 
-            // Keyword IDs are the CplTokenId values 17 through 33. Keys are stored lowercased,
+            // Keyword IDs run from CplTokenId.If to StringType. Keys are stored lowercased,
             // so when caseSensitive is true only the all-lowercase spelling of a keyword matches.
-            for (int i = 17; i < 34; i++)
+            for (int i = CplTokenId.If; i <= CplTokenId.StringType; i++)
             {
                 // This will work with simple tokens that are in simple languages
                 keywords.Add(CplTokenId.GetTokenKey(i).ToLowerInvariant(), i);
@@ -401,18 +401,18 @@ namespace MideTo.CplAddon
                 {
                     return CplTokenId.Constant;
                 }
-                object result2;
+                object keywordId;
                 if (caseSensitive)
                 {
-                    result2 = keywords[reader.GetSubstring(startOffset, reader.Offset - startOffset)];
+                    keywordId = keywords[reader.GetSubstring(startOffset, reader.Offset - startOffset)];
                 }
                 else
                 {
-                    result2 = keywords[reader.GetSubstring(startOffset, reader.Offset - startOffset).ToLowerInvariant()];
+                    keywordId = keywords[reader.GetSubstring(startOffset, reader.Offset - startOffset).ToLowerInvariant()];
                 }
                 
-                if (result2 != null)
-                    return (int)result2;
+                if (keywordId != null)
+                    return (int)keywordId;
             }
             return CplTokenId.Identifier;
         }
@@ -442,8 +442,8 @@ namespace MideTo.CplAddon
                 }
                 reader.Read();
             }
-            // CplRecursiveDescentLexicalParser skips this same literal ID together with Comment.
-            return 7;
+            // CplRecursiveDescentLexicalParser skips this ID together with Comment.
+            return CplTokenId.MultiLineComment;
         }
         /// <summary>
         /// The first digit is already consumed. Accepts digits, then at most one '.' followed by
@@ -460,7 +460,7 @@ namespace MideTo.CplAddon
                 while (char.IsNumber(reader.Peek()))
                     reader.Read();
             }
-            return (int)CplTokenId.Number;
+            return CplTokenId.Number;
         }
 
         protected virtual int ParseOldVarNumber(ITextBufferReader reader)
@@ -470,7 +470,7 @@ namespace MideTo.CplAddon
             while (char.IsNumber(reader.Peek()))
                 reader.Read();
 
-            return (int)CplTokenId.OldNamedValue;
+            return CplTokenId.OldNamedValue;
         }
 
         protected virtual int ParseHexNumber(ITextBufferReader reader)
@@ -480,7 +480,7 @@ namespace MideTo.CplAddon
             reader.Read();
             while (char.IsNumber(reader.Peek()) || char.ToLower(reader.Peek()) >= 'a' && char.ToLower(reader.Peek()) <= 'f')
                 reader.Read();
-            return (int)CplTokenId.Hex;
+            return CplTokenId.Hex;
         }
 
         protected virtual int ParseBinNumber(ITextBufferReader reader)
@@ -493,7 +493,7 @@ namespace MideTo.CplAddon
             {
                 reader.Read();
             }
-            return (int)CplTokenId.Bin;
+            return CplTokenId.Bin;
         }
 
         /// <summary>
@@ -505,7 +505,7 @@ namespace MideTo.CplAddon
             reader.Read();
             while (!reader.IsAtEnd && reader.Peek() != '\n')
                 reader.Read();
-            return (int)CplTokenId.Comment;
+            return CplTokenId.Comment;
         }
 
         protected virtual int ParseText(ITextBufferReader reader)
@@ -519,7 +519,7 @@ namespace MideTo.CplAddon
                 if (reader.Peek() == '\"')
                 {
                     reader.Read();
-                    return (int)CplTokenId.Text;
+                    return CplTokenId.Text;
                 }
                 else if(reader.Peek()=='\\') 
                     reader.Read();
@@ -539,7 +539,7 @@ namespace MideTo.CplAddon
                 if (reader.Peek() == '\"')
                 {
                     reader.Read();
-                    return (int)CplTokenId.String;
+                    return CplTokenId.String;
                 }
                 else if (reader.Peek() == '\\')
                     reader.Read();
@@ -559,7 +559,7 @@ namespace MideTo.CplAddon
             if (reader.Peek() == '\'')
             {
                 reader.Read();
-                return (int)CplTokenId.ConstCharacter;
+                return CplTokenId.ConstCharacter;
             }
             else
                 return 0;

@@ -16,7 +16,7 @@ namespace MideTo.CplAddon
         {
             IToken tokenRetrieved;
             // Offset just after the last consumed token. The document end token is placed there.
-            int i = TextBufferReader.Offset;
+            int offset = TextBufferReader.Offset;
             while (!IsAtEnd)
             {
                 tokenRetrieved = (Manager.GetNextToken());
@@ -27,9 +27,7 @@ namespace MideTo.CplAddon
                         case CplTokenId.Whitespace:
                         case CplTokenId.Comment:
                         case CplTokenId.EndOfLine:
-                        // This is the literal ID that CplLexicalParser.ParseMultiLineComment
-                        // returns, so those comments are skipped as well.
-                        case 7:
+                        case CplTokenId.MultiLineComment:
                             break;
                         default:
                             return (tokenRetrieved);
@@ -38,13 +36,13 @@ namespace MideTo.CplAddon
                     if (tokenRetrieved.HasFlag(LexicalParseFlags.EndOfLexicalState))
                         return tokenRetrieved;
 
-                i = TextBufferReader.Offset;
+                offset = TextBufferReader.Offset;
             }
             // Before any token has been read, the end token takes the default lexical state.
             if (Token != null)
-                return Language.CreateDocumentEndToken(i, Token.LexicalState);
+                return Language.CreateDocumentEndToken(offset, Token.LexicalState);
             else
-                return Language.CreateDocumentEndToken(i, Language.DefaultLexicalState);
+                return Language.CreateDocumentEndToken(offset, Language.DefaultLexicalState);
         }
     }
 }

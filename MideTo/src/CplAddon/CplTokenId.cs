@@ -4,8 +4,8 @@ using System.Reflection;
 namespace MideTo.CplAddon
 {
     /// <summary>
-    /// Token IDs of the CPL language. Zero is no token; 7 is the multi-line comment, which
-    /// CplLexicalParser returns as a literal; the 17 keywords take 17 to 33 in a fixed order.
+    /// Token IDs of the CPL language. Zero is no token; the 17 keywords take 17 to 33 in a fixed
+    /// order.
     /// </summary>
     internal class CplTokenId
     {

@@ -12,12 +12,12 @@ namespace MideTo.CplAddon.Ast
         /// <summary>
         /// Represents the child id which holds expression contained within this instance.
         /// </summary>
-        public const byte ExpressionContextID = IfStatementContextIDBase;
+        public const byte ExpressionContextID = CaseStatementContextIDBase;
 
         /// <summary>
         /// Represents the base child id of this instance.
         /// </summary>
-        protected const byte IfStatementContextIDBase = 6;
+        protected const byte CaseStatementContextIDBase = BlockStatement.BlockStatementContextIDBase;
 
         /// <summary>
         /// Initializes a new instance of <see cref="CaseStatement"/> class.

@@ -12,7 +12,7 @@ namespace MideTo.CplAddon.Ast
         /// <summary>
         /// Represents the base child id of this instance.
         /// </summary>
-        protected const byte NumberExpressionContextIDBase = 5;
+        protected const byte ConstTextExpressionContextIDBase = Expression.ExpressionContextIDBase;
         /// <summary>
         /// Held as a plain field, not a child node, so AcceptChildren never reaches the text.
         /// </summary>

@@ -14,11 +14,11 @@ namespace MideTo.CplAddon.Ast
         /// <summary>
         /// Value 6, after the slot (5) that the inherited Statements list reads.
         /// </summary>
-        public const byte ExpressionContextID = IfStatementContextIDBase;
+        public const byte ExpressionContextID = DefaultStatementContextIDBase;
         /// <summary>
         /// Value 6, the first slot free after the block's statements; it holds the expression.
         /// </summary>
-        protected const byte IfStatementContextIDBase = BlockStatement.BlockStatementContextIDBase;
+        protected const byte DefaultStatementContextIDBase = BlockStatement.BlockStatementContextIDBase;
 
         /// <summary>
         /// Chains to the range constructor first, so the range is set before the expression is

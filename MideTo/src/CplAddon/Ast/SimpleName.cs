@@ -13,7 +13,7 @@ namespace MideTo.CplAddon.Ast
         /// <summary>
         /// Represents the base child id of this instance.
         /// </summary>
-        protected const byte SimpleNameContextIDBase = 5;
+        protected const byte SimpleNameContextIDBase = Expression.ExpressionContextIDBase;
         /// <summary>
         /// Plain field rather than a child node, so visitors read the name from the node itself.
         /// </summary>

@@ -13,12 +13,12 @@ namespace MideTo.CplAddon.Ast
         /// <summary>
         /// Child slot that holds the Identifier of the declared variable.
         /// </summary>
-        public const byte VariableNameContextID = 5;
+        public const byte VariableNameContextID = Statement.StatementContextIDBase;
 
         /// <summary>
         /// Represents the base child id of this instance.
         /// </summary>
-        protected const byte VariableDeclarationStatementContextIDBase = 6;
+        protected const byte VariableDeclarationStatementContextIDBase = Statement.StatementContextIDBase + 1;
 
         /// <summary>
         /// Initializes a new instance of <see cref="VariableDeclarationStatement"/> class.
