@@ -383,13 +383,13 @@ namespace MideTo
       List<string> theVisibleColumnsLst = new List<string>( visibleColumns.Split( ',' ) );
 
       int stretchColIndex = -1;
-      GridStyleInfo v = new GridStyleInfo();
+      GridStyleInfo headerStyle = new GridStyleInfo();
       // Row 0 holds the column names; data columns start at index 1.
       for( int j = 1; j <= this._grid.Model.ColCount; ++j )
       {
-        if( this._grid.Model.GetCellInfo( 0, j, v ) )
+        if( this._grid.Model.GetCellInfo( 0, j, headerStyle ) )
         {
-          if( !theVisibleColumnsLst.Contains( v.CellValue.ToString() ) )
+          if( !theVisibleColumnsLst.Contains( headerStyle.CellValue.ToString() ) )
           {
             this._grid.Model.Cols.Hidden[j] = true;
           }
@@ -401,7 +401,7 @@ namespace MideTo
           {
             for( int i = 1; i <= 8 && stretchColIndex <= 0; ++i )
             {
-              if( v.CellValue.ToString() == string.Format( "Text{0}", i ) )
+              if( headerStyle.CellValue.ToString() == string.Format( "Text{0}", i ) )
                 stretchColIndex = j;
             }
             _stretchColIndex = stretchColIndex;
@@ -457,11 +457,11 @@ namespace MideTo
       // would not be suppressed.
       _inside = true;
       GridStyleInfo styleRid = new GridStyleInfo();
-      GridStyleInfo t1 = new GridStyleInfo();
+      GridStyleInfo styleCurrent = new GridStyleInfo();
       GridCurrentCell cc = _grid.CurrentCell;
       // If the current cell cannot be read, nothing is copied, but the pending edit is still ended
       // below.
-      if( model.GetCellInfo( cc.RowIndex, cc.ColIndex, t1 ) )
+      if( model.GetCellInfo( cc.RowIndex, cc.ColIndex, styleCurrent ) )
       {
         foreach( GridRangeInfo selArea in _grid.Selections.Ranges )
         {
@@ -475,16 +475,16 @@ namespace MideTo
               {
                 // The text is written before the host is notified, so a handler that reads the
                 // grid already sees the new value for that row.
-                _grid.Model[row, cc.ColIndex].Text = t1.CellValue.ToString();
+                _grid.Model[row, cc.ColIndex].Text = styleCurrent.CellValue.ToString();
                 // This expects the RID cell to hold an integer and the flag cell to hold "True" or
                 // "False"; any other text makes the conversion throw.
-                OnEnableLogging( Convert.ToInt32( styleRid.CellValue.ToString() ), Convert.ToBoolean( t1.CellValue.ToString() ) );
+                OnEnableLogging( Convert.ToInt32( styleRid.CellValue.ToString() ), Convert.ToBoolean( styleCurrent.CellValue.ToString() ) );
               }
               // Enabled for on-call service
               else if( cc.ColIndex == _enableOnCallServiceColIndex )
               {
-                _grid.Model[row, cc.ColIndex].Text = t1.CellValue.ToString();
-                OnEnableOnCallService( Convert.ToInt32( styleRid.CellValue.ToString() ), Convert.ToBoolean( t1.CellValue.ToString() ) );
+                _grid.Model[row, cc.ColIndex].Text = styleCurrent.CellValue.ToString();
+                OnEnableOnCallService( Convert.ToInt32( styleRid.CellValue.ToString() ), Convert.ToBoolean( styleCurrent.CellValue.ToString() ) );
               }
             }
           }
@@ -590,11 +590,11 @@ namespace MideTo
         {
           if( !string.IsNullOrWhiteSpace( e.Value.ToString() ) )
           {
-            TypeConverter c1 = TypeDescriptor.GetConverter( typeof( Status ) );
+            TypeConverter converter = TypeDescriptor.GetConverter( typeof( Status ) );
             // Status is stored as a number and shown through the localized enum converter. For
             // example, "2" is shown as the text for reportGone. A number above the Int16 range
             // makes the conversion throw.
-            e.Text = c1.ConvertToString( ( Status )Convert.ToInt16( e.Value.ToString() ) );
+            e.Text = converter.ConvertToString( ( Status )Convert.ToInt16( e.Value.ToString() ) );
             e.Handled = true;
           }
         }
@@ -712,20 +712,19 @@ namespace MideTo
     {
       // A hosted control does not get Enter on its own, so it is raised here when the window gains
       // focus.
-      if( m.Msg == 7 ) // WM_SETFOCUS = 7
+      if( m.Msg == ( int )WindowsMessages.SETFOCUS )
       {
         OnEnter( EventArgs.Empty );
       }
-      else if( m.Msg == 528 ) // WM_PARENTNOTIFY = 528
+      else if( m.Msg == ( int )WindowsMessages.PARENTNOTIFY )
       {
-        IntPtr parameter = m.WParam;
         // A left or right click on a child window while the control does not have focus also
         // counts as entering it.
-        if( ( parameter.ToInt32() == 513 || m.WParam.ToInt32() == 516 ) && !ContainsFocus ) // WM_LBUTTONDOWN = 513; WM_RBUTTONDOWN = 516
+        if( ( m.WParam.ToInt32() == ( int )WindowsMessages.LBUTTONDOWN || m.WParam.ToInt32() == ( int )WindowsMessages.RBUTTONDOWN ) && !ContainsFocus )
           OnEnter( EventArgs.Empty );
       }
       // Make sure that unmanaged code gets released
-      else if( m.Msg == 2 && !IsDisposed && !Disposing ) // WM_DESTROY = 2
+      else if( m.Msg == ( int )WindowsMessages.DESTROY && !IsDisposed && !Disposing )
       {
         // Call Dispose, when the WM_DESTROY was sent
         Dispose();
