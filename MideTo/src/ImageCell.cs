@@ -32,7 +32,7 @@ namespace MideTo
 
         public override GridCellRendererBase CreateRenderer(GridControlBase control)
         {
-            return new ImageCellRenderer(control, this); ;
+            return new ImageCellRenderer(control, this);
         }
 
      

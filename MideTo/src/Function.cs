@@ -165,16 +165,14 @@ namespace MideTo
             else
             {
                 FunctionDeclaration func_d = new FunctionDeclaration();
-                Identifier id_name = new Identifier(name);
-                func_d.Name = id_name;
+                func_d.Name = new Identifier(name);
 
                 if (!string.IsNullOrEmpty(paras))
                 {
                     AstNodeList paralist = new AstNodeList(null);
                     // Entries are trimmed and blanks dropped, so "a, ,b " yields the parameters a
                     // and b.
-                    String[] parameters = paras.Split(',');
-                    foreach (String para in parameters)
+                    foreach (String para in paras.Split(','))
                     {
                         String trimmedPara = para.Trim();
                         if (!string.IsNullOrEmpty(trimmedPara))

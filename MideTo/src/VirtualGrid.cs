@@ -709,10 +709,9 @@ namespace MideTo
             using (MemoryStream imageStream = new MemoryStream(image as byte[]))
             using (Image streamImage = Image.FromStream(imageStream))
             {
-                // A copy, as an image read from a stream needs the stream for as long as it lives.
-                Image actualImage = new Bitmap(streamImage);
                 Image previousImage = this._grid.BackgroundImage;
-                this._grid.BackgroundImage = actualImage;
+                // A copy, as an image read from a stream needs the stream for as long as it lives.
+                this._grid.BackgroundImage = new Bitmap(streamImage);
                 if (previousImage != null)
                     previousImage.Dispose();
             }
@@ -721,8 +720,7 @@ namespace MideTo
         private static Image cropImage(Image img, Rectangle cropArea)
         {
             Bitmap bmpImage = new Bitmap(img);
-            Bitmap bmpCrop = bmpImage.Clone(cropArea, bmpImage.PixelFormat);
-            return bmpCrop;
+            return bmpImage.Clone(cropArea, bmpImage.PixelFormat);
         }
 
         public bool GetImageStripe(int colIndex, int rowIndex, out int imageSize, out Image image)
@@ -755,8 +753,7 @@ namespace MideTo
             if (stripes != null)
             {
                 Image realImage;
-                var imageArray = imageStripData as byte[];
-                using (MemoryStream imageStream = new MemoryStream(imageArray))
+                using (MemoryStream imageStream = new MemoryStream(imageStripData as byte[]))
                 using (Image streamImage = Image.FromStream(imageStream))
                     realImage = new Bitmap(streamImage);
 
