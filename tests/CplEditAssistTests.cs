@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J17_BreakpointsCurrentLineAndTheValueUnderTheMouse()
+        public void BreakpointsCurrentLineAndTheValueUnderTheMouse()
         {
             using (Form form = Host("x = 1;\ny = x;", out CplEdit edit))
             {
@@ -115,7 +115,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J18_MemberListAndSnippets()
+        public void MemberListAndSnippets()
         {
             using (Form form = Host("x = gC", out CplEdit edit))
             {
@@ -174,7 +174,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J19_FindReplaceFormDrivenAsAUserWould()
+        public void FindReplaceFormDrivenAsAUserWould()
         {
             using (Form host = Host("Foo bar foo\nFOObar foo baz", out CplEdit edit))
             {

@@ -57,7 +57,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_FunctionsKeepTheirOwnDocumentAndScrollPosition()
+        public void FunctionsKeepTheirOwnDocumentAndScrollPosition()
         {
             using (Form form = Host(out CplEdit edit))
             {
@@ -94,7 +94,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_FunctionAsHtmlIsColouredByTokenClassAndEncoded()
+        public void FunctionAsHtmlIsColouredByTokenClassAndEncoded()
         {
             using (CplEdit edit = new CplEdit())
             using (Form form = new Form { Controls = { edit } })
@@ -123,7 +123,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_EditingUndoCommentLinesReadOnlyAndModified()
+        public void EditingUndoCommentLinesReadOnlyAndModified()
         {
             using (Form form = Host(out CplEdit edit))
             {
@@ -170,7 +170,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J20_RenameThroughTheHostAndF12KeysRaiseTheirEvents()
+        public void RenameThroughTheHostAndF12KeysRaiseTheirEvents()
         {
             using (Form form = Host(out CplEdit edit))
             {
@@ -201,7 +201,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J21_PushServiceRefusesTheLicenceAndKnowsNoGuid()
+        public void PushServiceRefusesTheLicenceAndKnowsNoGuid()
         {
             using (CplEdit edit = new CplEdit())
             {

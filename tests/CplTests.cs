@@ -29,7 +29,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_LexesEveryTokenClassWithRegisteredNames()
+        public void LexesEveryTokenClassWithRegisteredNames()
         {
             Assert.True(Data.AddSystemFunc("CplBeep", "freq, ms", "beeps"));
             Assert.True(Data.AddConstant("CPL_MAX"));
@@ -66,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_ParsesIfElseWithSwitchIntoCollapsibleNodes()
+        public void ParsesIfElseWithSwitchIntoCollapsibleNodes()
         {
             string source = "if (a == 1)\n{\n    switch (b)\n    {\n        case 1: x = 2; break;\n"
                 + "        case 'a': Beep(1, 2);\n        default: return;\n    }\n}\nelse if (b) x = -1 + 2 * 0x3;\nelse\n{\n    y += 3;\n}";

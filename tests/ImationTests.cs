@@ -22,7 +22,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_ImationCreatesTheSdkOnItsWindowAndHandsCallsOn()
+        public void ImationCreatesTheSdkOnItsWindowAndHandsCallsOn()
         {
             using (Form host = new Form())
             {
@@ -55,7 +55,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_J10_ClickOnImationAndLogBookGridRaisesComClick()
+        public void ClickOnImationAndLogBookGridRaisesComClick()
         {
             using (Form host = new Form())
             {

@@ -83,7 +83,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_OpenDatabaseShowsTheViewWithTheHostsHeadersOncePerFile()
+        public void OpenDatabaseShowsTheViewWithTheHostsHeadersOncePerFile()
         {
             string file = Database();
             using (LoggerPropertiesGrid control = new LoggerPropertiesGrid())
@@ -134,7 +134,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_AChangedFlagGoesToEverySelectedRowAndToTheHost()
+        public void AChangedFlagGoesToEverySelectedRowAndToTheHost()
         {
             string file = Database();
             using (LoggerPropertiesGrid control = new LoggerPropertiesGrid())

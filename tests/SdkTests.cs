@@ -7,7 +7,7 @@ namespace Tests
     public class SdkTests
     {
         [Fact]
-        public void J1_SdkShowsChildFormAndKeepsItsValues()
+        public void SdkShowsChildFormAndKeepsItsValues()
         {
             using (Form host = new Form())
             {

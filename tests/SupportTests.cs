@@ -10,7 +10,7 @@ namespace Tests
     public class SupportTests
     {
         [Fact]
-        public void J11_RegistrationKeysAndOleColours()
+        public void RegistrationKeysAndOleColours()
         {
             VirtualGrid.Register(typeof(VirtualGrid));
             LoggerPropertiesGrid.Register(typeof(LoggerPropertiesGrid));
@@ -47,7 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_FontStringsAreParsedAndABadOneLeavesTheGridFont()
+        public void FontStringsAreParsedAndABadOneLeavesTheGridFont()
         {
             LOGFONT font = new LOGFONT();
             Assert.True(font.FromString("-16,0,0,0,700,1,0,0,0,0,0,0,0,Arial"));

@@ -54,7 +54,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_CellDataComesFromTheHostOrFromSetCalls()
+        public void CellDataComesFromTheHostOrFromSetCalls()
         {
             using (VirtualGrid grid = new VirtualGrid())
             {
@@ -101,7 +101,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J4_SizesAndHiddenColumnsFollowTheRules()
+        public void SizesAndHiddenColumnsFollowTheRules()
         {
             using (VirtualGrid grid = Sized(10, 6))
             {
@@ -152,7 +152,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_ImageStripsImageListsAndBackgroundAreDrawn()
+        public void ImageStripsImageListsAndBackgroundAreDrawn()
         {
             using (VirtualGrid grid = Sized(3, 3))
             {
@@ -195,7 +195,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_CurrentCellSelectedRowsAndScrollTips()
+        public void CurrentCellSelectedRowsAndScrollTips()
         {
             using (VirtualGrid grid = Sized(100, 4))
             {
